@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SetListenerVolume : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () 
+	{
+		AudioListener.volume = GlobalContent.Instance.SFXVolume;	
+	}
+}
