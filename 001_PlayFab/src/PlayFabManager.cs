@@ -603,7 +603,7 @@ public class PlayFabManager : MonoBehaviour
         }
 	}
 
-	public void AddCoins(int coins, PlayFabClientAPI.AddUserVirtualCurrencyCallback onCoinsAdded, PlayFabClientAPI.SubtractUserVirtualCurrencyCallback onCoinsRemoved, ErrorCallback onCoinsError)
+	public void AddCoins(int coins, PlayFabClientAPI.AddUserVirtualCurrencyCallback onCoinsAdded = null, PlayFabClientAPI.SubtractUserVirtualCurrencyCallback onCoinsRemoved = null, ErrorCallback onCoinsError = null)
     {
         if (!string.IsNullOrEmpty(SessionTicket))
         {

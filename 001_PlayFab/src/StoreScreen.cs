@@ -30,7 +30,7 @@ public class IAPProduct : ICardInfo
 		CoinAward = coinAward;
 	}
 
-	public IAPProduct(string productID, string displayName, decimal price, int coinAward, Sprite sprite)
+	public IAPProduct(string productID, string displayName, decimal price, int coinAward, Sprite sprite = null)
 	{
 		ProductID = productID;
 		_cardName = displayName;

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Remoting.Messaging;
 using UnityEngine;
 
 public class UIUtil
@@ -47,7 +46,7 @@ public class UIUtil
 	/// <summary>
 	/// Returns null and logs when the texture is missing, since tt.width then throws.
 	/// </summary>
-	public static Sprite LoadSpriteFromResources(string spriteName, Vector2 pivot, int pixelsToUnits)
+	public static Sprite LoadSpriteFromResources(string spriteName, Vector2 pivot, int pixelsToUnits = 100)
 	{
 		Sprite sprite = null;
 		try

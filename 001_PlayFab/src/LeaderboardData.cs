@@ -1,0 +1,9 @@
+/// <summary>
+/// One leaderboard row.
+/// </summary>
+public class LeaderboardData
+{
+    public int Rank;
+    public string Name;
+    public int Value;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Speed-lines effect on a player; shown by switching its object on and off.
+public class PlayerMotionBlur : MonoBehaviour
+{
+}

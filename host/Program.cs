@@ -1,0 +1,173 @@
+// The start: plays Unity's part for the game. It registers the scenes and prefabs, loads the splash
+// scene and runs frames, reading one command a line from standard input (see README).
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Start();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (!Commands.Run(line))
+            {
+                break;
+            }
+        }
+        return 0;
+    }
+
+    /// <summary>A fresh world with every scene and prefab registered and the splash scene loaded.</summary>
+    public static void Start(string dataFolder = null)
+    {
+        EngineLoop.Reset(dataFolder);
+        Scenes.RegisterAll();
+        EngineLoop.LoadScene("PrileRexLogo");
+        EngineLoop.Step();
+    }
+}
+
+/// <summary>The host's commands, one a line; the tests drive the game through them too.</summary>
+public static class Commands
+{
+    const float Frame = 1f / 60f;
+
+    public static bool Run(string line)
+    {
+        string[] a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0 || a[0].StartsWith("#"))
+        {
+            return true;
+        }
+        try
+        {
+            switch (a[0])
+            {
+                case "wait": EngineLoop.Run(F(a[1]), Frame); break;
+                case "click": Click(a[1]); break;
+                case "type": Need<InputField>(a[1]).text = string.Join(" ", a.Skip(2)); break;
+                case "press": EngineLoop.SetKey(Key(a[1]), true); EngineLoop.Step(Frame); break;
+                case "release": EngineLoop.SetKey(Key(a[1]), false); EngineLoop.Step(Frame); break;
+                case "key": Run("press " + a[1]); Run("release " + a[1]); break;
+                case "drag": Drag(Find(a[1]), new Vector2(F(a[2]), F(a[3])), new Vector2(F(a[4]), F(a[5]))); break;
+                case "move": Find(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), Find(a[1]).transform.position.z); break;
+                case "turn": Find(a[1]).transform.rotation = Quaternion.Euler(0f, 0f, F(a[2])); break;
+                case "velocity": Need<Rigidbody2D>(a[1]).velocity = new Vector2(F(a[2]), F(a[3])); break;
+                case "spin": Need<Rigidbody2D>(a[1]).angularVelocity = F(a[2]); break;
+                case "hit": Hit(Find(a[1]), Find(a[2])); break;
+                case "trigger": Need<SmoothMoves.BoneAnimation>(a[1]).FireUserTrigger(a[2]); EngineLoop.Step(Frame); break;
+                case "peer": Peer(a); break;
+                case "show": Show(); break;
+                case "quit": return false;
+                default: Console.WriteLine("unknown command: " + a[0]); break;
+            }
+        }
+        catch (Exception ex) when (ex is IndexOutOfRangeException || ex is FormatException || ex is ArgumentException)
+        {
+            Console.WriteLine("bad command: " + line + " (" + ex.Message + ")");
+        }
+        return !EngineLoop.QuitRequested;
+    }
+
+    static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    static KeyCode Key(string s) => (KeyCode)Enum.Parse(typeof(KeyCode), s, true);
+
+    /// <summary>The active object of that name (a path such as "Panel/OK" works too).</summary>
+    public static GameObject Find(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null)
+        {
+            throw new ArgumentException("no active object named " + name);
+        }
+        return go;
+    }
+
+    static T Need<T>(string name) where T : Component
+    {
+        T c = Find(name).GetComponentInChildren<T>();
+        if (c == null)
+        {
+            throw new ArgumentException(name + " has no " + typeof(T).Name);
+        }
+        return c;
+    }
+
+    static void Click(string name)
+    {
+        Button b = Need<Button>(name);
+        if (b.interactable && b.enabled)
+        {
+            b.onClick.Invoke();
+        }
+        else
+        {
+            Console.WriteLine(name + " is not interactable");
+        }
+        EngineLoop.Step(Frame);
+    }
+
+    static void Drag(GameObject go, Vector2 from, Vector2 to)
+    {
+        var e = new PointerEventData(null) { position = from, pressPosition = from };
+        foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(e);
+        EngineLoop.Step(Frame);
+        e.delta = to - from;
+        e.position = to;
+        foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(e);
+        EngineLoop.Step(Frame);
+        foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(e);
+        EngineLoop.Step(Frame);
+    }
+
+    /// <summary>Delivers what the physics engine would: a trigger when either collider is one, else a collision.</summary>
+    static void Hit(GameObject a, GameObject b)
+    {
+        Collider2D ca = a.GetComponent<Collider2D>(), cb = b.GetComponent<Collider2D>();
+        if ((ca != null && ca.isTrigger) || (cb != null && cb.isTrigger))
+        {
+            a.SendMessage("OnTriggerEnter2D", cb);
+            b.SendMessage("OnTriggerEnter2D", ca);
+        }
+        else
+        {
+            a.SendMessage("OnCollisionEnter2D", new Collision2D(cb, ca, Vector2.zero));
+            b.SendMessage("OnCollisionEnter2D", new Collision2D(ca, cb, Vector2.zero));
+        }
+        EngineLoop.Step(Frame);
+    }
+
+    static void Peer(string[] a)
+    {
+        switch (a[1])
+        {
+            case "join": PhotonPeer.Join(a.Length > 2 ? a[2] : "Peer"); break;
+            case "rpc": PhotonPeer.Rpc(int.Parse(a[2]), a[3], a.Skip(4).Cast<object>().ToArray()); break;
+            case "leave": PhotonPeer.Leave(); break;
+        }
+        EngineLoop.Step(Frame);
+    }
+
+    /// <summary>Prints the scene's name, its visible texts and its active buttons.</summary>
+    public static void Show()
+    {
+        Console.WriteLine("[scene " + EngineLoop.CurrentScene + "]");
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text)))
+        {
+            Console.WriteLine("  " + t.gameObject.name + ": " + t.text);
+        }
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Where(t => t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text)))
+        {
+            Console.WriteLine("  " + t.gameObject.name + ": " + t.text);
+        }
+        var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled).Select(b => b.gameObject.name);
+        Console.WriteLine("  buttons: " + string.Join(", ", buttons));
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in for Lean Localization's LeanLocalization (plugin stand-in, not the vendor's code): keeps the language list and the current language.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Lean
+{
+    public class LeanLocalization : MonoBehaviour
+    {
+        static LeanLocalization instance;
+
+        public List<string> Languages = new List<string> { "English", "Spanish", "French", "German" };
+        public string CurrentLanguage = "English";
+
+        public static LeanLocalization Instance
+        {
+            get { return GetInstance(); }
+        }
+
+        public static LeanLocalization GetInstance()
+        {
+            if (instance == null)
+            {
+                GameObject go = new GameObject("LeanLocalization");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<LeanLocalization>();
+            }
+            return instance;
+        }
+
+        void Awake()
+        {
+            if (instance == null)
+            {
+                instance = this;
+            }
+        }
+
+        public void SetLanguage(string newLanguage)
+        {
+            if (Languages.Contains(newLanguage))
+            {
+                CurrentLanguage = newLanguage;
+            }
+        }
+    }
+}

@@ -1,0 +1,136 @@
+// Stand-in for Unity's 2D and 3D physics types (engine stand-in, not Unity's code). No simulation: bodies keep
+// the velocity code or host gives them; the host delivers collisions as messages built with the public ctors.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class Rigidbody2D : Component
+    {
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
+        public bool isKinematic { get; set; }
+        public float mass { get; set; } = 1f;
+
+        public void AddForce(Vector2 force)
+        {
+            if (!isKinematic) velocity = velocity + force * (Time.fixedDeltaTime / mass);
+        }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public PhysicsMaterial2D sharedMaterial { get; set; }
+
+        public Bounds bounds { get { return new Bounds(transform.position, Extent * 2f); } }
+
+        internal virtual Vector3 Extent { get { return Vector3.zero; } }
+    }
+
+    public sealed class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = new Vector2(1f, 1f);
+
+        internal override Vector3 Extent
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return new Vector3(Math.Abs(size.x * s.x) / 2f, Math.Abs(size.y * s.y) / 2f, 0f);
+            }
+        }
+    }
+
+    public sealed class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+
+        internal override Vector3 Extent
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
+                return new Vector3(r, r, 0f);
+            }
+        }
+    }
+
+    public class Collision2D
+    {
+        // collider is the other object's collider, otherCollider this object's own, as Unity defines them.
+        public Collision2D(Collider2D collider, Collider2D otherCollider, Vector2 relativeVelocity)
+        {
+            this.collider = collider;
+            this.otherCollider = otherCollider;
+            this.relativeVelocity = relativeVelocity;
+        }
+
+        public Collider2D collider { get; }
+        public Collider2D otherCollider { get; }
+        public Vector2 relativeVelocity { get; }
+    }
+
+    public sealed class PhysicsMaterial2D : Object
+    {
+    }
+
+    public static class Physics2D
+    {
+        static readonly HashSet<int> ignored = new HashSet<int>();
+
+        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+
+        static int Key(int a, int b) { return Math.Min(a, b) * 32 + Math.Max(a, b); }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+            if (ignore) ignored.Add(Key(layer1, layer2));
+            else ignored.Remove(Key(layer1, layer2));
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored.Contains(Key(layer1, layer2)); }
+
+        internal static void Reset()
+        {
+            ignored.Clear();
+            gravity = new Vector2(0f, -9.81f);
+        }
+    }
+
+    public class Collider : Component
+    {
+    }
+
+    public sealed class SphereCollider : Collider
+    {
+    }
+
+    public class Collision
+    {
+        public Collision(ContactPoint[] contacts) { this.contacts = contacts; }
+
+        public ContactPoint[] contacts { get; }
+    }
+
+    public struct ContactPoint
+    {
+        public ContactPoint(Collider otherCollider) { this.otherCollider = otherCollider; }
+
+        public Collider otherCollider { get; }
+    }
+
+    public sealed class Cloth : Component
+    {
+        public ClothSphereColliderPair[] sphereColliders { get; set; }
+    }
+
+    public struct ClothSphereColliderPair
+    {
+        public ClothSphereColliderPair(SphereCollider a) { first = a; second = null; }
+
+        public SphereCollider first { get; set; }
+        public SphereCollider second { get; set; }
+    }
+}

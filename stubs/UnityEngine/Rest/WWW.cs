@@ -1,0 +1,49 @@
+// Stand-in for Unity's WWW (engine stand-in, not Unity's code): a real HTTP GET on a background task,
+// yielded on by coroutines until it is done. A failure sets error and leaves textures as they were.
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction
+    {
+        static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
+        volatile bool done;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            Task.Run(async () =>
+            {
+                try
+                {
+                    using (HttpResponseMessage response = await Client.GetAsync(url))
+                    {
+                        if (response.IsSuccessStatusCode) bytes = await response.Content.ReadAsByteArrayAsync();
+                        else error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                    }
+                }
+                catch (Exception e)
+                {
+                    error = e.Message;
+                }
+                done = true;
+            });
+        }
+
+        public string url { get; }
+        public bool isDone { get { return done; } }
+        public string error { get; private set; }
+        public byte[] bytes { get; private set; }
+        public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
+        public override bool keepWaiting { get { return !done; } }
+
+        public void LoadImageIntoTexture(Texture2D texture)
+        {
+            if (done && error == null && bytes != null) texture.LoadImage(bytes);
+        }
+    }
+}
