@@ -51,7 +51,7 @@ public static class Commands
             {
                 case "wait": EngineLoop.Run(F(a[1]), Frame); break;
                 case "click": Click(a[1]); break;
-                case "type": Need<InputField>(a[1]).text = string.Join(" ", a.Skip(2)); break;
+                case "type": Type(a[1], string.Join(" ", a.Skip(2))); break;
                 case "press": EngineLoop.SetKey(Key(a[1]), true); EngineLoop.Step(Frame); break;
                 case "release": EngineLoop.SetKey(Key(a[1]), false); EngineLoop.Step(Frame); break;
                 case "key": Run("press " + a[1]); Run("release " + a[1]); break;
@@ -79,10 +79,12 @@ public static class Commands
 
     static KeyCode Key(string s) => (KeyCode)Enum.Parse(typeof(KeyCode), s, true);
 
-    /// <summary>The active object of that name (a path such as "Panel/OK" works too).</summary>
+    /// <summary>The active object of that name (a path such as "Panel/OK" works too); NAME#N is the Nth of that name.</summary>
     public static GameObject Find(string name)
     {
-        GameObject go = GameObject.Find(name);
+        string[] nth = name.Split('#');
+        GameObject go = nth.Length == 1 ? GameObject.Find(name)
+            : UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == nth[0]).ElementAtOrDefault(int.Parse(nth[1]) - 1);
         if (go == null)
         {
             throw new ArgumentException("no active object named " + name);
@@ -98,6 +100,23 @@ public static class Commands
             throw new ArgumentException(name + " has no " + typeof(T).Name);
         }
         return c;
+    }
+
+    /// <summary>Fills an input field (focused, as a tap would leave it) or sets a slider.</summary>
+    static void Type(string name, string text)
+    {
+        GameObject go = Find(name);
+        if (go.GetComponent<Slider>() != null)
+        {
+            go.GetComponent<Slider>().value = F(text);
+        }
+        else
+        {
+            InputField field = Need<InputField>(name);
+            field.text = text;
+            field.ActivateInputField();
+        }
+        EngineLoop.Step(Frame);
     }
 
     static void Click(string name)

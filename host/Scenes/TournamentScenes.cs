@@ -1,5 +1,4 @@
-// Host scene builders: the tournament bracket and the prize wheel's parts (its controller is not in the
-// game, so the wheel is built for the wheel scripts only).
+// Host scene builders: the tournament bracket.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -43,35 +42,5 @@ public static partial class Scenes
         ts.NewTournamentButton.gameObject.SetActive(false);
         ts.RestartButton = Btn("RestartButton", null, ts.OnRestartClick).gameObject;
         Btn("BackButton", null, ts.OnBackButton);
-    }
-
-    static void PrizeWheelScene()
-    {
-        MainCamera();
-        var wheel = Obj<Rigidbody2D>("Wheel");
-        var arrow = Obj<WheelArrow>("WheelArrow");
-        arrow.transform.position = new Vector3(0f, 110f, 0f);
-        arrow.Poles = new Transform[8];
-        for (int i = 0; i < 8; i++)
-        {
-            arrow.Poles[i] = Obj("Pole" + i, wheel.transform).transform;
-            arrow.Poles[i].localPosition = Quaternion.Euler(0f, 0f, i * 45f) * new Vector3(0f, 100f, 0f);
-            var slice = Obj<WheelSlice>("Slice" + i, wheel.transform);
-            slice.gameObject.AddComponent<SpriteRenderer>();
-            slice.transform.localRotation = Quaternion.Euler(0f, 0f, i * 45f + 22.5f);
-        }
-        var wof = Obj<WheelOfFortune>("WheelOfFortune");
-        wof.TargetWheel = wheel;
-        wof.WheelArrow = arrow.transform;
-
-        var pickup = Obj<CardPickup>("CardPickup");
-        pickup.gameObject.SetActive(false);
-        pickup.gameObject.AddComponent<Animator>();
-        Obj<MeshRenderer>("CardFace", pickup.transform);
-        pickup.Highlighter = Obj<ParticleSystem>("Highlighter", pickup.transform);
-        pickup.Highlighter.gameObject.SetActive(false);
-        pickup.Glow = Obj("Glow", pickup.transform);
-        pickup.Glow.SetActive(false);
-        pickup.RequiredText = Obj<TMPro.TextMeshPro>("RequiredText", pickup.transform);
     }
 }
