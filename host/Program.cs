@@ -63,6 +63,7 @@ public static class Commands
                 case "hit": Hit(Find(a[1]), Find(a[2])); break;
                 case "trigger": Need<SmoothMoves.BoneAnimation>(a[1]).FireUserTrigger(a[2]); EngineLoop.Step(Frame); break;
                 case "peer": Peer(a); break;
+                case "focus": EngineLoop.SetFocus(a[1] == "on"); EngineLoop.Step(Frame); break;
                 case "show": Show(); break;
                 case "quit": return false;
                 default: Console.WriteLine("unknown command: " + a[0]); break;
@@ -79,12 +80,15 @@ public static class Commands
 
     static KeyCode Key(string s) => (KeyCode)Enum.Parse(typeof(KeyCode), s, true);
 
-    /// <summary>The active object of that name (a path such as "Panel/OK" works too); NAME#N is the Nth of that name.</summary>
+    /// <summary>The active object of that name (a path such as "Panel/OK" works too); NAME#N is the Nth of that name;
+    /// a name ending in * stands for any name it begins (Player1_* for the match's numbered "Player1_UserCtrl_...").</summary>
     public static GameObject Find(string name)
     {
         string[] nth = name.Split('#');
-        GameObject go = nth.Length == 1 ? GameObject.Find(name)
-            : UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == nth[0]).ElementAtOrDefault(int.Parse(nth[1]) - 1);
+        string prefix = nth[0].TrimEnd('*');
+        GameObject go = nth.Length == 1 && prefix == name ? GameObject.Find(name)
+            : UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => prefix == nth[0] ? g.name == prefix : g.name.StartsWith(prefix))
+                .ElementAtOrDefault(nth.Length == 1 ? 0 : int.Parse(nth[1]) - 1);
         if (go == null)
         {
             throw new ArgumentException("no active object named " + name);
@@ -119,10 +123,20 @@ public static class Commands
         EngineLoop.Step(Frame);
     }
 
+    /// <summary>Presses the object's button, or clicks its collider as the mouse would (OnMouseDown).</summary>
     static void Click(string name)
     {
-        Button b = Need<Button>(name);
-        if (b.interactable && b.enabled)
+        GameObject go = Find(name);
+        Button b = go.GetComponentInChildren<Button>();
+        if (b == null && go.GetComponent<Collider2D>() != null)
+        {
+            go.SendMessage("OnMouseDown");
+        }
+        else if (b == null)
+        {
+            throw new ArgumentException(name + " has no Button");
+        }
+        else if (b.interactable && b.enabled)
         {
             b.onClick.Invoke();
         }
@@ -146,11 +160,12 @@ public static class Commands
         EngineLoop.Step(Frame);
     }
 
-    /// <summary>Delivers what the physics engine would: a trigger when either collider is one, else a collision.</summary>
+    /// <summary>Delivers what the physics engine would: a trigger when either collider is one, else a collision and its end.</summary>
     static void Hit(GameObject a, GameObject b)
     {
         Collider2D ca = a.GetComponent<Collider2D>(), cb = b.GetComponent<Collider2D>();
-        if ((ca != null && ca.isTrigger) || (cb != null && cb.isTrigger))
+        bool trigger = (ca != null && ca.isTrigger) || (cb != null && cb.isTrigger);
+        if (trigger)
         {
             a.SendMessage("OnTriggerEnter2D", cb);
             b.SendMessage("OnTriggerEnter2D", ca);
@@ -161,20 +176,53 @@ public static class Commands
             b.SendMessage("OnCollisionEnter2D", new Collision2D(ca, cb, Vector2.zero));
         }
         EngineLoop.Step(Frame);
+        if (!trigger)
+        {
+            // A collision is a bounce: the contact ends a frame later.
+            a.SendMessage("OnCollisionExit2D", new Collision2D(cb, ca, Vector2.zero));
+            b.SendMessage("OnCollisionExit2D", new Collision2D(ca, cb, Vector2.zero));
+        }
     }
 
+    /// <summary>The other player: join, rpc, spawn, stream, leave; "sent" prints what the local side sent it since
+    /// the last look. VIEW is a view ID or an object's name; an argument player:NAME is that player's info as the
+    /// game sends it, X,Y,Z a position.</summary>
     static void Peer(string[] a)
     {
         switch (a[1])
         {
             case "join": PhotonPeer.Join(a.Length > 2 ? a[2] : "Peer"); break;
-            case "rpc": PhotonPeer.Rpc(int.Parse(a[2]), a[3], a.Skip(4).Cast<object>().ToArray()); break;
+            case "rpc": PhotonPeer.Rpc(View(a[2]), a[3], a.Skip(4).Select(PeerArg).ToArray()); break;
+            case "spawn":
+                GameObject go = PhotonPeer.Instantiate(a[2], new Vector3(F(a[3]), F(a[4]), 0f));
+                if (go != null) Console.WriteLine(a[2] + " spawned as view " + go.GetComponent<PhotonView>().viewID);
+                break;
+            case "stream": PhotonPeer.SendStream(View(a[2]), a.Skip(3).Select(PeerArg).ToArray()); break;
             case "leave": PhotonPeer.Leave(); break;
+            case "sent":
+                peerSeen = peerSeen > PhotonPeer.Sent.Count ? 0 : peerSeen;
+                foreach (var m in PhotonPeer.Sent.Skip(peerSeen)) Console.WriteLine("  sent " + m);
+                peerSeen = PhotonPeer.Sent.Count;
+                return;
         }
         EngineLoop.Step(Frame);
     }
 
-    /// <summary>Prints the scene's name, its visible texts and its active buttons.</summary>
+    static int peerSeen;
+
+    static int View(string s) => int.TryParse(s, out int id) ? id : Need<PhotonView>(s).viewID;
+
+    static object PeerArg(string s)
+    {
+        string[] v = s.Split(',');
+        if (s.StartsWith("player:"))
+        {
+            return (GlobalContent.Instance.GetPlayerInfo(s.Substring(7)) ?? throw new ArgumentException("no player " + s)).SerializeToString();
+        }
+        return v.Length == 3 ? new Vector3(F(v[0]), F(v[1]), F(v[2])) : (object)s;
+    }
+
+    /// <summary>Prints the scene's name, its visible texts and scores, its players (place, face) and its active buttons.</summary>
     public static void Show()
     {
         Console.WriteLine("[scene " + EngineLoop.CurrentScene + "]");
@@ -185,6 +233,15 @@ public static class Commands
         foreach (var t in UnityEngine.Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Where(t => t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text)))
         {
             Console.WriteLine("  " + t.gameObject.name + ": " + t.text);
+        }
+        foreach (var n in UnityEngine.Object.FindObjectsOfType<SpriteNumber>())
+        {
+            Console.WriteLine("  " + n.gameObject.name + ": " + n.Value);
+        }
+        foreach (var p in UnityEngine.Object.FindObjectsOfType<Player>())
+        {
+            var head = p.GetComponent<PlayerDefinition>().Look.Head.Sprite;
+            Console.WriteLine("  " + p.gameObject.name + " at " + p.transform.position + (head != null && head.sprite != null ? ", face " + head.sprite.texture.name : ""));
         }
         var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled).Select(b => b.gameObject.name);
         Console.WriteLine("  buttons: " + string.Join(", ", buttons));

@@ -191,7 +191,7 @@ public class Basketball : MonoBehaviour {
 		// Only right-hoop baskets shot by a HOMEBASKET player earn bonuses; any left-hoop basket
 		// resets the streak. Example: third in a row with a dunk gives 3 + 2 = 5 coins.
 		if (e.Basket == GameLogic.AWAYBASKET) {
-			if (ShotByPlayer.Basket == GameLogic.HOMEBASKET) {
+			if (ShotByPlayer != null && ShotByPlayer.Basket == GameLogic.HOMEBASKET) {
                 BasketsInARow++;
                 if(BasketsInARow > 1) {
                     message = this.AddMsg(message, string.Format("{0} in a row", BasketsInARow));
@@ -505,6 +505,7 @@ public class Basketball : MonoBehaviour {
 		bool jumpingAlreadyHandled = false;
 	
 		// Ignore player collisions if shooting/dunking
+		bool wasShotUp = isBallShotUp;
 		isBallShotUp = false;
 
 
@@ -521,7 +522,7 @@ public class Basketball : MonoBehaviour {
                         GameLogic.Instance.SetState(GameState.BALL_IN_PLAY);
                     }
 
-                    if (hc.Player.Basket == GameLogic.HOMEBASKET && lastBounce == BounceLocation.AWAY_PLAYER && isBallShotUp)
+                    if (hc.Player.Basket == GameLogic.HOMEBASKET && lastBounce == BounceLocation.AWAY_PLAYER && wasShotUp)
                     {
                         GameLogic.Instance.DoBonusNotification("Block", 1);
                         GameLogic.Instance.BonusCoins++;

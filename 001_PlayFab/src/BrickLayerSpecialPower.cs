@@ -137,8 +137,8 @@ public class BrickLayerSpecialPower : SpecialPower
 		if (IsBrick)
 		{
 			Basketball ball = GameLogic.Instance.Ball;
-			Vector3 glPos = GameLogic.Instance.Ball.transform.position;
-			bool belowCenter = glPos.y < ball.transform.position.y && (ball.GetComponent<Rigidbody2D>().velocity.y < 0f);
+			Vector3 glPos = GameLogic.Instance.transform.position;
+			bool belowCenter = ball.transform.position.y < glPos.y && (ball.GetComponent<Rigidbody2D>().velocity.y < 0f);
 			if (belowCenter)
 			{
 				MakeBall();

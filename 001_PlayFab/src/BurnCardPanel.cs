@@ -48,13 +48,13 @@ public class BurnCardPanel : MonoBehaviour {
     /// Used for demo mode
     public void ActivateRandomCard()
     {
-        // Tries Card3, then Card2, then Card1. Card1 is checked separately, but the panel lock set
-        // by an earlier click keeps it from activating too.
+        // Tries Card3, then Card2, then Card1; the click refuses a card that is not full, and the
+        // panel lock set by an earlier click keeps the others from activating too.
         if (Card3.IsClickable)
         {
             Card3.BurnCard_Click(false);
         }
-        else if (Card2.IsClickable)
+        if (Card2.IsClickable)
         {
             Card2.BurnCard_Click(false);
         }

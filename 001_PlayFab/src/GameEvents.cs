@@ -7,7 +7,8 @@ public class GameEvent
 }
 
 // The shared event hub: listeners register per event type and Raise calls those of the event's
-// type. Destroy drops every listener; the next use of Instance starts an empty hub.
+// type. Destroy drops every listener but those of saves, which push the profile to the server from
+// any scene; the next use of Instance starts a hub with just those.
 public class GameEvents
 {
     private static GameEvents _instance;
@@ -68,10 +69,13 @@ public class GameEvents
 
     public void Destroy()
     {
+        List<Delegate> saves;
+        listeners.TryGetValue(typeof(PlayerInfoSavedEvent), out saves);
         listeners.Clear();
         if (_instance == this)
         {
             _instance = null;
+            if (saves != null) Instance.listeners[typeof(PlayerInfoSavedEvent)] = saves;
         }
     }
 }

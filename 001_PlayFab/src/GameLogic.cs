@@ -400,6 +400,7 @@ public class GameLogic : MonoBehaviour
                 var newPlayer = playerObj.GetComponent<Player>();
                 // Player numbers are 1-based.
                 newPlayer.Init((i + 1), basket, isCurPlayer, team, isMultiplayer);
+                newPlayer.Basket = basket;
                 newPlayer.transform.position = new Vector3(xMod, -24f, basket == GameLogic.HOMEBASKET ? 0 : 5);
                 newPlayer.transform.rotation = rot;
                 var playerPauseObj = playerObj.GetComponent<Pausable2DObject>();
@@ -528,10 +529,11 @@ public class GameLogic : MonoBehaviour
             switch (newState)
             {
                 case GameState.GAME_INIT:
-                    // Reached both at kick-off and after overtime. Listeners are added again each
-                    // time this runs.
+                    // Reached both at kick-off and after overtime; the players and their cards are
+                    // loaded at kick-off only.
                     InitTimer();
-                    InitPlayers();
+                    if (!IsOvertime)
+                        InitPlayers();
                     if (CrowdSound.Instance != null)
                     {
                         CrowdSound.Instance.CheerHappy();
@@ -1107,7 +1109,7 @@ public class GameLogic : MonoBehaviour
         // Multiplayer GameOver
         if (GlobalPlayerInfo.Instance.CurrentGameMode == "Multiplayer")
         {
-            UIUtil.FadeToLevel("4VSScreen");
+            UIUtil.FadeToLevel("10Multiplayer");
         }
         else
         {
@@ -1150,6 +1152,7 @@ public class GameLogic : MonoBehaviour
         {
              // Each home win brings the free gift one step closer.
              GlobalPlayerInfo.Instance.WinsToFreeGift = GlobalPlayerInfo.Instance.WinsToFreeGift - 1;
+             GlobalPlayerInfo.Instance.Save();
         }
 
         if (GlobalPlayerInfo.Instance.WinsToFreeGift <= 0)

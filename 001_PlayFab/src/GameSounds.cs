@@ -1,5 +1,5 @@
 // Plays the game's sound effects by name. There is no audio output here, so a sound played is
-// only remembered.
+// only remembered and logged.
 public class GameSounds
 {
     private static GameSounds _instance;
@@ -20,5 +20,6 @@ public class GameSounds
     public void Play(string soundName)
     {
         LastSound = soundName;
+        UnityEngine.Debug.Log("sound: " + soundName);
     }
 }

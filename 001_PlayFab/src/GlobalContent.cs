@@ -75,11 +75,12 @@ public class GlobalContent : MonoBehaviour
     }
 
     /// <summary>
-    /// The ad service has no banner call, so only the wish to show one is kept.
+    /// The ad service has no banner call, so only the wish to show one is kept (and logged).
     /// </summary>
     public void ShowBannerAd(bool show)
     {
         BannerAdShown = show;
+        Debug.Log("Banner ad " + (show ? "shown" : "hidden"));
     }
 
     public void Save()

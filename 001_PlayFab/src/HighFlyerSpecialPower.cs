@@ -12,8 +12,7 @@ public class HighFlyerSpecialPower : SpecialPower
 
 	public override void Activate(BurnCardComponent card)
 	{
-		// Fixed boost; Deactivate restores it from Speed.Level, not from the jump value held
-		// before.
+		// Fixed boost; Deactivate restores the player's own Jump.Level.
 		MyPlayer.CurrentJumpLevel = 11f;
 		ShowEffectVisual();
 		GameLogic.Instance.PauseGame();
@@ -32,7 +31,7 @@ public class HighFlyerSpecialPower : SpecialPower
 
 	public override void Deactivate()
 	{
-		MyPlayer.CurrentJumpLevel = MyPlayer.Speed.Level;
+		MyPlayer.CurrentJumpLevel = MyPlayer.Jump.Level;
 	}
 
 	private void UnpauseGame()

@@ -22,7 +22,7 @@ public class LoadingScreen : MonoBehaviour
 	void Start()
 	{
 		// send analytics
-		int userCards = GlobalPlayerInfo.Instance.CurrentCards.Where (c => c > 0).Count ();
+		int userCards = GlobalPlayerInfo.Instance.CurrentCards.Where (c => c >= 0).Count ();
 		// Analytics failures are swallowed so they never block loading.
 		try {
 			var analyticsGUA = Analytics.gua;

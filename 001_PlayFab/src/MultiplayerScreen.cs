@@ -53,6 +53,11 @@ public class MultiplayerScreen : MonoBehaviour
         Fader.Instance.FadeOut(1.0f);
     }
 
+    void OnDestroy()
+    {
+        GameEvents.Instance.RemoveListener<MultiplayerConnectEvent>(OnPhotonConnectEvent);
+    }
+
 	void OnPhotonConnectEvent (MultiplayerConnectEvent e)
 	{
 		// Appends each event on a new line, without a blank first line.
@@ -121,6 +126,7 @@ public class MultiplayerScreen : MonoBehaviour
         {
             // both players ready start game
             GlobalPlayerInfo.Instance.CurrentGameMode = "Multiplayer";
+            GlobalPlayerInfo.Instance.CurPlayerCount = 1;
             GlobalPlayerInfo.Instance.CurrentMultiplayerOpponent = OpponentName.text;
             Application.LoadLevel("5BBall");
         }

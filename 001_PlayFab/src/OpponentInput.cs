@@ -145,6 +145,7 @@ public class OpponentInput : PlayerInput {
     public void Update()
     {
         timeToNextThought -= Time.deltaTime;
+        nextBurnCardThought -= Time.deltaTime;
         if (timeToNextThought <= 0)
         {
             Think();
@@ -187,9 +188,7 @@ public class OpponentInput : PlayerInput {
                 }
             }
         }
-        // Only one frame's delta is subtracted per thought, so the card timer runs in units of
-        // thoughts, not seconds.
-        nextBurnCardThought -= Time.deltaTime;
+        // The card timer counts down every frame; it is looked at when the AI thinks.
         if (nextBurnCardThought <= 0)
         {
             if (ConsiderUsingBurnCard())

@@ -35,11 +35,6 @@ public class PhotonManager : MonoBehaviour
         }
         Instance = this;
         DontDestroyOnLoad(gameObject);
-
-        if (GetComponent<PhotonView>() == null)
-        {
-            gameObject.AddComponent<PhotonView>();
-        }
     }
 
     void Update()

@@ -391,6 +391,8 @@ public class PlayFabManager : MonoBehaviour
     private void onAddedUserName(AddUsernamePasswordResult result)
     {
         Debug.Log("Added username '" + result.Username + "' to existing anonymous account");
+        // The device account already holds the coins earned while signed in with it.
+        bCoinsPushed = true;
 
         onCreateUserSuccess(new RegisterPlayFabUserResult()
         {
@@ -436,6 +438,7 @@ public class PlayFabManager : MonoBehaviour
 
         GlobalPlayerInfo.Instance.CurrentLoggedInUser = string.Empty;
         GlobalPlayerInfo.Instance.Load();
+        GlobalPlayerInfo.Instance.CurrentLoggedInUser = SessionUsername;
         PushLocalPlayerInfoAfterCreateAccount();
 
         HideLoading();
@@ -517,7 +520,8 @@ public class PlayFabManager : MonoBehaviour
         if (result.AccountInfo.Username != GlobalPlayerInfo.Instance.CurrentLoggedInUser)
         {
             GlobalPlayerInfo.Instance.CurrentLoggedInUser = result.AccountInfo.Username;
-            GameEvents.Instance.Raise(new PlayerLoggedInEvent(){ Username = LoginUsername.text, Password = LoginPassword.text});
+            // The login fields may hold what was typed before a cancel, so no credentials go with it.
+            GameEvents.Instance.Raise(new PlayerLoggedInEvent(){ Username = string.Empty, Password = string.Empty});
         }
 
         Debug.Log("Received user data from server");
@@ -636,7 +640,7 @@ public class PlayFabManager : MonoBehaviour
 	public void PushLocalPlayerInfoAfterCreateAccount()
 	{
         Debug.Log("Pushing local data, coins: " + GlobalPlayerInfo.Instance.Coins.ToString());
-        AddCoins(GlobalPlayerInfo.Instance.Coins, onCoinsPushed, null, onCoinPushError);
+        if (!bCoinsPushed) AddCoins(GlobalPlayerInfo.Instance.Coins, onCoinsPushed, null, onCoinPushError);
         Debug.Log("Pushing local data, UserData: " + GlobalPlayerInfo.Instance.Coins.ToString());
         SetUserData(GlobalPlayerInfo.Instance, onUserDataPushed, onUserDataError);
 	}

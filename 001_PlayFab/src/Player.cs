@@ -359,11 +359,12 @@ public class Player : MonoBehaviour
         this.PlayerName = playerName;
         this.IsUserControlled = isUserControlled;
 
-        // The AI component is removed for user-controlled players and for any multiplayer game.
+        // The AI component is removed for user-controlled players and for any multiplayer game, at
+        // once, so the jump-ball reset that follows gives the player no AI equalizer.
         if (isUserControlled == true || isMultiplayer == true)
         {
             OpponentInput ai = this.gameObject.GetComponent<OpponentInput>() as OpponentInput;
-            if (ai != null) { GameObject.Destroy(ai); }
+            if (ai != null) { GameObject.DestroyImmediate(ai); }
         }
 
         if (isUserControlled == true)
@@ -840,9 +841,10 @@ public class Player : MonoBehaviour
 
     public float CalcClutchMultiplier()
     {
-        // Only a deficit counts. Leading or tied gives pointsBehind <= 0, which the Max below
-        // clamps to 0, so the multiplier is exactly 1.
+        // Only a deficit counts. Leading or tied gives exactly 1, also once no seconds are left.
         int pointsBehind = ((this.Basket == 1)) ? (GameLogic.Instance.AwayScore.Value - GameLogic.Instance.HomeScore.Value) : (GameLogic.Instance.HomeScore.Value - GameLogic.Instance.AwayScore.Value);
+        if (pointsBehind <= 0)
+            return 1;
 
         float absDiff = Convert.ToSingle(Mathf.Max(pointsBehind, 0));
         // The deficit squared is divided by the seconds left per clutch point, so the bonus grows

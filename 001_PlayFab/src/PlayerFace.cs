@@ -202,11 +202,11 @@ public class PlayerFace : MonoBehaviour
 
 	private void ReactToEvent(float fFeeling)
 	{
-		// The share of quarter time still left, so isStart is true late in the quarter and isEnd
-		// early, against the names.
+		// The share of quarter time still left: over three quarters is the start, under a quarter
+		// the end.
 		float fPeriodPct = System.Convert.ToSingle(GameTime.Instance.TotalSecondsLeft) / System.Convert.ToSingle(GameLogic.Instance.QuarterLength);
-		bool isStart = fPeriodPct < 0.25f;
-		bool isEnd = fPeriodPct > 0.75f;
+		bool isStart = fPeriodPct > 0.75f;
+		bool isEnd = fPeriodPct < 0.25f;
 
 		int scoreMe = ThisPlayer.Basket == 1 ? GameLogic.Instance.HomeScore.Value : GameLogic.Instance.AwayScore.Value;
 		int scoreThem = ThisPlayer.Basket == 1 ? GameLogic.Instance.AwayScore.Value : GameLogic.Instance.HomeScore.Value;

@@ -45,12 +45,12 @@ public class TournamentGame
     }
 
     /// <summary>
-    /// The same pairing, whatever the scores; false for null or a game whose players are not known
-    /// yet. Names meet at most once in a bracket, so the pairing identifies the game.
+    /// The same game, or the same pairing whatever the scores; false for null or another game whose
+    /// players are not known yet. Names meet at most once in a bracket, so the pairing identifies the game.
     /// </summary>
     public bool IsSameAs(TournamentGame game)
     {
-        return game != null
+        return game == this || game != null
             && !string.IsNullOrEmpty(PlayerHome) && !string.IsNullOrEmpty(PlayerAway)
             && SameName(PlayerHome, game.PlayerHome) && SameName(PlayerAway, game.PlayerAway);
     }

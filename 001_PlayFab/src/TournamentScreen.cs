@@ -114,13 +114,13 @@ public class TournamentScreen : MonoBehaviour
 				GlobalContent.Instance.UnlockedPlayerNames.Add (playerName);
 				GlobalContent.Instance.Save ();
 
-				// Clearing the game in progress keeps the same win from unlocking or reporting
-				// twice on a later check.
-				GlobalPlayerInfo.Instance.CurrentTournament.GameInProgress = null;
-				GlobalPlayerInfo.Instance.Save ();
-
 				bDidUnlock = true;
 			}
+
+			// Clearing the game in progress keeps the same win from unlocking or reporting
+			// twice on a later check, also when nothing was left to unlock.
+			GlobalPlayerInfo.Instance.CurrentTournament.GameInProgress = null;
+			GlobalPlayerInfo.Instance.Save ();
 		}
 
 		return bDidUnlock;
@@ -178,10 +178,11 @@ public class TournamentScreen : MonoBehaviour
 
 	void SimGame(TournamentGame game)
 	{
-		// Random.Range with ints excludes the upper bound, so each score is 4 to 19; equal scores
-		// are not prevented here.
+		// Random.Range with ints excludes the upper bound, so each score is 4 to 19; the away
+		// score skips the home score, so a simmed game always has a winner.
 		game.HomeScore = UnityEngine.Random.Range(4, 20);
-		game.AwayScore = UnityEngine.Random.Range(4, 20);
+		game.AwayScore = UnityEngine.Random.Range(4, 19);
+		if (game.AwayScore >= game.HomeScore) game.AwayScore++;
 
 		TourneyChar nextChar = GetGameResultChar(game);
 		if (nextChar != null) {

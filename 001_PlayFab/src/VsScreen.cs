@@ -50,15 +50,17 @@ public class VsScreen : MonoBehaviour
         {
             int idx = GlobalContent.Instance.AllPlayerNames.IndexOf(GlobalPlayerInfo.Instance.CurrentPlayer);
             int opponentIndex = 15;
-            // Steps forward from the starting index past any entry naming the current player, so
-            // the default opponent differs from the player.
+            // Steps forward from the starting index past any entry naming the current player,
+            // wrapping to the first, so the default opponent differs from the player.
             while (opponentIndex < 0
                    || GlobalContent.Instance.AllPlayerNames[opponentIndex] == GlobalPlayerInfo.Instance.CurrentPlayer)
             {
-                opponentIndex++;
+                opponentIndex = (opponentIndex + 1) % GlobalContent.Instance.AllPlayerNames.Count;
             }
             GlobalPlayerInfo.Instance.CurrentOpponent = GlobalContent.Instance.AllPlayerNames[opponentIndex];
         }
+        // The opponent arrows step on from the opponent shown.
+        Player2Index = GlobalContent.Instance.AllPlayers.IndexOf(GlobalPlayerInfo.Instance.CurrentOpponentInfo);
 
 		// Player 1's arrows are enabled only when there is more than one owned player to cycle
 		// through.
@@ -266,8 +268,8 @@ public class VsScreen : MonoBehaviour
 	}
 
     /// <summary>
-    /// Cards match by Effect and RequiredPoints, not by reference. Returns the first match, or -1
-    /// if none.
+    /// Cards match by Effect and RequiredPoints, not by reference. Returns the first match not held
+    /// by another slot, or -1 if none.
     /// </summary>
     int FindCardIndex(List<BurnCard> cards, BurnCard selCard)
     {
@@ -275,7 +277,8 @@ public class VsScreen : MonoBehaviour
         {
             BurnCard bc = cards[i];
             if(bc.Effect == selCard.Effect
-               && bc.RequiredPoints == selCard.RequiredPoints)
+               && bc.RequiredPoints == selCard.RequiredPoints
+               && (Array.IndexOf(GlobalPlayerInfo.Instance.CurrentCards, i) < 0 || GlobalPlayerInfo.Instance.CurrentCards[SelectedCardSlot] == i))
             {
                 return i;
             }

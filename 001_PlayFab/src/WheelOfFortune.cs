@@ -34,7 +34,7 @@ public class WheelOfFortune : MonoBehaviour, IPointerUpHandler, IPointerDownHand
 	{
 		if(CanSpin)
 		{
-			fStartRotation = TargetWheel.transform.rotation.z;
+			fStartRotation = TargetWheel.transform.eulerAngles.z;
             OnTouch(this, EventArgs.Empty);
 		}
 	}

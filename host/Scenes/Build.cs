@@ -11,7 +11,7 @@ public static partial class Scenes
     {
         EngineLoop.RegisterScene("PrileRexLogo", Splash);
         EngineLoop.RegisterScene("1MainMenu", MainMenuScene);
-        EngineLoop.RegisterScene("2CharacterSelect", () => MainCamera());
+        EngineLoop.RegisterScene("2CharacterSelect", CharacterSelectScene);
         EngineLoop.RegisterScene("3Tournament", TournamentScene);
         EngineLoop.RegisterScene("4VSScreen", VsScene);
         EngineLoop.RegisterScene("5BBall", MatchScene);

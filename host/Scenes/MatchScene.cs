@@ -1,5 +1,8 @@
 // Host scene builder for the match (5BBall) and the prefabs the match loads: Ball, Player, Accessory,
-// the head marker, and BurnCardEffects/<EFFECT> for each power with its visuals.
+// the head marker, and BurnCardEffects/<EFFECT> for each power with its visuals. The floor delivers the
+// players' ground contacts, as the physics engine would, from where their feet are.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Thinksquirrel.Utilities;
@@ -9,6 +12,8 @@ public static partial class Scenes
     static void MatchScene()
     {
         var cam = MainCamera();
+        // The project's physics setting: the court's speeds are hundreds of units a second.
+        Physics2D.gravity = new Vector2(0f, -500f);
         var gl = Obj<GameLogic>("GameLogic");
         gl.cameraShake = cam.gameObject.AddComponent<CameraShake>();
         gl.PlayerPrefab = EngineLoop.Prefab("Player");
@@ -21,7 +26,8 @@ public static partial class Scenes
         var floor = Obj<BoxCollider2D>("Floor");
         floor.tag = "Floor";
         floor.size = new Vector2(1000f, 20f);
-        floor.transform.position = new Vector3(0f, -70f, 0f);
+        floor.transform.position = new Vector3(0f, -64f, 0f);
+        floor.gameObject.AddComponent<FloorContacts>();
         var background = Obj<SpriteRenderer>("CourtBackground").transform;
         gl.CourtOptions = new[] { CourtObj("Court1", background), CourtObj("Court2", background) };
         gl.FarLeft = Obj("FarLeft").transform;
@@ -115,6 +121,27 @@ public static partial class Scenes
         return hoop;
     }
 
+    // A ground checker overlapping the floor gets the floor's trigger enter, and its exit once it is off.
+    class FloorContacts : MonoBehaviour
+    {
+        readonly HashSet<GroundChecker> touching = new HashSet<GroundChecker>();
+
+        void FixedUpdate()
+        {
+            Bounds floor = GetComponent<Collider2D>().bounds;
+            foreach (var feet in FindObjectsOfType<GroundChecker>())
+            {
+                Bounds b = feet.GetComponent<Collider2D>().bounds;
+                bool touches = Mathf.Abs(b.center.x - floor.center.x) <= (b.size.x + floor.size.x) / 2f
+                    && Mathf.Abs(b.center.y - floor.center.y) <= (b.size.y + floor.size.y) / 2f;
+                if (touches ? touching.Add(feet) : touching.Remove(feet))
+                {
+                    feet.SendMessage(touches ? "OnTriggerEnter2D" : "OnTriggerExit2D", GetComponent<Collider2D>());
+                }
+            }
+        }
+    }
+
     static void Target(string name, GameObject hoop, float x, float y)
     {
         Obj(name, hoop.transform).transform.localPosition = new Vector3(x, y, 0f);
@@ -174,6 +201,15 @@ public static partial class Scenes
 
     static void RegisterMatchPrefabs()
     {
+        // The players' face art, Resources/<player>/<part>: head, eyes, eyeballs and a head for each
+        // expression, each named after its part.
+        foreach (string player in System.IO.Directory.GetDirectories(EngineLoop.ResourcesFolder))
+        {
+            foreach (string part in new[] { "Head", "Eyes", "Eyeballs" }.Concat(System.Enum.GetNames(typeof(FacialExpressions)).Select(e => "Head" + e)))
+            {
+                EngineLoop.RegisterResource(System.IO.Path.GetFileName(player) + "/" + part, new Texture2D(4, 4) { name = part });
+            }
+        }
         EngineLoop.RegisterPrefab("Ball", BallPrefab);
         EngineLoop.RegisterPrefab("Player", PlayerPrefab);
         EngineLoop.RegisterPrefab("Accessory", () =>
@@ -228,6 +264,13 @@ public static partial class Scenes
         });
     }
 
+    static void BoneCollider(string name, string tag, Transform bone)
+    {
+        var c = Obj<BoxCollider2D>(name, bone);
+        c.isTrigger = true;
+        c.gameObject.AddComponent<SmoothMoves.AnimationBoneCollider>().BoneColliderTag = tag;
+    }
+
     static Lightning.LightningObject Bolt(string name, Transform parent)
     {
         var go = Obj(name, parent);
@@ -248,6 +291,7 @@ public static partial class Scenes
         ball.AddComponent<SphereCollider>();
         ball.AddComponent<Pausable2DObject>();
         var b = ball.AddComponent<Basketball>();
+        b.MaxVelocity = 600f;
         b.FlamesTrail = Obj("FlamesTrail", ball.transform);
         b.FlamesTrail.SetActive(false);
         b.BallSprite = Blank();
@@ -259,6 +303,7 @@ public static partial class Scenes
     static GameObject PlayerPrefab()
     {
         var root = Obj<Rigidbody2D>("Player").gameObject;
+        root.GetComponent<Rigidbody2D>().mass = 100f;
         root.tag = "Player";
         root.AddComponent<BoxCollider2D>().size = new Vector2(30f, 60f);
         root.AddComponent<PhotonView>();
@@ -266,9 +311,24 @@ public static partial class Scenes
         var bones = Obj("Bone Animation", root.transform);
         bones.AddComponent<Animation>();
         bones.AddComponent<SkinnedMeshRenderer>();
-        bones.AddComponent<SmoothMoves.BoneAnimation>();
+        var anim = bones.AddComponent<SmoothMoves.BoneAnimation>();
+        // The clips that play once; the others (Standing, Running, Jump Ball) loop.
+        anim.ClipLengths = new Dictionary<string, float>
+        {
+            { "Jumping", 1f }, { "Landing", 0.25f }, { "Pushing", 0.5f }, { "Stopping", 0.3f },
+            { "Dunk1Up", 1f }, { "Dunk1Down", 0.5f }, { "Laughing", 1.5f },
+        };
         foreach (var bone in new[] { "Head", "Left Hand", "Left Foot", "Right Foot" }) Obj(bone, bones.transform);
-        Obj<GroundChecker>("GroundChecker", root.transform);
+        // Bone colliders: the body four levels under the player, as the push finds it, and the hand and head zones.
+        BoneCollider("BodyCollider", "PlayerBody", Obj("Torso", Obj("Hips", bones.transform).transform).transform);
+        BoneCollider("PushHand", "PushHand", bones.transform.Find("Left Hand"));
+        BoneCollider("DunkHands", "DunkHands", bones.transform.Find("Left Hand"));
+        BoneCollider("DunkZone", "DunkZone", bones.transform.Find("Head"));
+        var feet = Obj<BoxCollider2D>("GroundChecker", root.transform);
+        feet.isTrigger = true;
+        feet.size = new Vector2(20f, 20f);
+        feet.transform.localPosition = new Vector3(0f, -30f, 0f);
+        feet.gameObject.AddComponent<GroundChecker>();
 
         var player = root.AddComponent<Player>();
         player.Speed = new CharacterAttribute();
@@ -285,7 +345,8 @@ public static partial class Scenes
         root.AddComponent<PlayerFace>();
         root.AddComponent<PlayerInfoComponent>();
         root.AddComponent<BoneSwap>();
-        root.AddComponent<OpponentInput>();
+        root.AddComponent<OpponentInput>().DunkZone = Obj("AIDunkZone", root.transform).transform;
+        root.transform.Find("AIDunkZone").localPosition = new Vector3(40f, 60f, 0f);
         var body = Obj<BodyChecker>("PlayerBody", root.transform);
         body.PlayerBody = root.GetComponent<Rigidbody2D>();
         body.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;

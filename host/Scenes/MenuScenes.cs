@@ -1,5 +1,5 @@
-// Host scene builders: the splash, the main menu with its PlayFab manager (also the prefab
-// "Prefabs/PlayFabManager"), and the options screen.
+// Host scene builders: the splash and the main menu with its PlayFab manager (also the prefab
+// "Prefabs/PlayFabManager").
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -99,6 +99,9 @@ public static partial class Scenes
         ui.Scroller = Ui<LeaderboardScrollerController>("LeaderboardScroller", panel.transform);
         ui.Scroller.myScroller = ui.Scroller.gameObject.AddComponent<EnhancedUI.EnhancedScroller.EnhancedScroller>();
         ui.Scroller.leaderboardCellViewPrefab = EngineLoop.Prefab("Prefabs/LeaderboardCellView").GetComponent<LeaderboardCellView>();
+        // The list widget beside it, which fills itself with its sample rows.
+        var list = Ui<Endgame.ListView>("LeaderboardList", panel.transform);
+        list.gameObject.AddComponent<LeaderboardUI>().ListView = list;
         return ui;
     }
 }

@@ -11,6 +11,7 @@ public static partial class Scenes
         ms.gameObject.AddComponent<ToggleGroup>();
         ms.gameObject.AddComponent<PhotonView>();
         ms.PhotonMgr = Obj<PhotonManager>("PhotonManager");
+        ms.PhotonMgr.gameObject.AddComponent<PhotonView>();
         ms.StatusText = Txt("StatusText", null);
         ms.OpponentName = Txt("OpponentName", null);
         ms.FindingOpponent = Ui("FindingOpponent");

@@ -1,4 +1,4 @@
-// Host scene builders: the tournament bracket.
+// Host scene builders: the tournament's character select and bracket.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,6 +11,15 @@ public static partial class Scenes
         "QuarterGame3Home", "QuarterGame3Away", "QuarterGame4Home", "QuarterGame4Away", "SemiGame2Home", "SemiGame2Away",
         "ChampGameAway",
     };
+
+    static void CharacterSelectScene()
+    {
+        MainCamera();
+        var cs = Obj<CharacterSelectScreen>("CharacterSelectScreen");
+        cs.PlayerPanel = PlayerPanel("Player", cs.OnPrevPlayer, cs.OnNextPlayer, slot => { });
+        Btn("SelectButton", null, cs.OnSelect);
+        Btn("BackButton", null, cs.OnBack);
+    }
 
     static void TournamentScene()
     {

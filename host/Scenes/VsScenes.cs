@@ -14,6 +14,7 @@ public static partial class Scenes
         vs.CardScroller = CardPicker("CardPickerPanel", null);
         vs.AttributeToggle = Ui<Toggle>("AttributeToggle", null);
         TopBarObj();
+        Obj<UnityAds>("UnityAds").AndroidGameID = "1000001";
 
         vs.BuyConfirm = Panel("BuySpinConfirmPanel", null).GetComponent<Animator>();
         Btn("ConfirmBuySpinButton", vs.BuyConfirm.transform, vs.OnConfirmBuySpin);
@@ -43,7 +44,8 @@ public static partial class Scenes
         ls.Panel = Ui("TipsPanel").transform;
         for (int i = ls.MinTipID; i <= ls.MaxTipID; i++)
         {
-            Ui(i >= 0 ? "TextTip" + i : "ImageTip" + (-i), ls.Panel, false);
+            if (i >= 0) Txt("TextTip" + i, ls.Panel, "Tip " + i).gameObject.SetActive(false);
+            else Ui<Image>("ImageTip" + (-i), ls.Panel, false);
         }
     }
 
@@ -63,6 +65,8 @@ public static partial class Scenes
         ss.StarParticles = Ui<ParticleSystem>("StarParticles", null, false);
         ss.CoinTallySound = Obj<AudioSource>("CoinTallySound");
         ss.PurchaseCanceledPanel = Panel("PurchaseCanceledPanel", null);
+        Txt("PurchaseCanceledText", ss.PurchaseCanceledPanel.transform, "PURCHASE CANCELED");
         ss.NoInternetPanel = Panel("NoInternetPanel", null);
+        Txt("NoInternetText", ss.NoInternetPanel.transform, "NO INTERNET CONNECTION");
     }
 }

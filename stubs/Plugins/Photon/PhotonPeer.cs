@@ -23,7 +23,8 @@ public static class PhotonPeer
         }
     }
 
-    // What the local side sent the other player: RPCs to Others or All, and "Instantiate" (prefab, position).
+    // What the local side sent the other player: RPCs to Others or All, "Instantiate" (prefab, position) and
+    // "OnPhotonSerializeView" (the state of its own views).
     public static readonly List<Message> Sent = new List<Message>();
 
     public static PhotonPlayer Player { get { return PhotonNetwork.Other; } }

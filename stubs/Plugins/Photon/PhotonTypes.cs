@@ -51,6 +51,13 @@ public class PhotonStream
     {
         return data[next++];
     }
+
+    public int Count { get { return data.Count; } }
+
+    internal object[] ToArray()
+    {
+        return data.ToArray();
+    }
 }
 
 public struct PhotonMessageInfo

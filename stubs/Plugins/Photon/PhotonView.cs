@@ -27,6 +27,21 @@ public class PhotonView : MonoBehaviour
         Views.Remove(this);
     }
 
+    // PUN serializes the views this side owns ten times a second and sends the state to the other player.
+    float nextSerialize;
+
+    void Update()
+    {
+        if (!isMine || PhotonNetwork.Other == null || !PhotonNetwork.inRoom || Time.time < nextSerialize)
+            return;
+        nextSerialize = Time.time + 0.1f;
+        var stream = new PhotonStream(true, null);
+        foreach (var mb in GetComponents<MonoBehaviour>())
+            PhotonNetwork.Call(mb, "OnPhotonSerializeView", stream, new PhotonMessageInfo(PhotonNetwork.player, this));
+        if (stream.Count > 0)
+            PhotonPeer.Sent.Add(new PhotonPeer.Message(viewID, "OnPhotonSerializeView", stream.ToArray()));
+    }
+
     public static PhotonView Get(Component component)
     {
         return component.GetComponent<PhotonView>();

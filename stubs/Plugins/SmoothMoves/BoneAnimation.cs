@@ -1,6 +1,7 @@
 // Stand-in for SmoothMoves' bone animation API (plugin stand-in, not the vendor's code).
-// A clip plays until another is played or it is stopped; bones are child transforms found by name.
-// The host fires animation triggers with FireUserTrigger / FireColliderTrigger.
+// A clip plays until another is played or it is stopped, or for its length when it is one of ClipLengths (the
+// clips that play once); bones are child transforms found by name. The host fires user triggers with
+// FireUserTrigger; a bone collider forwards the trigger messages it gets to its BoneAnimation.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,12 +32,19 @@ namespace SmoothMoves
     public class AnimationBoneCollider : MonoBehaviour
     {
         public string BoneColliderTag { get; set; }
+
+        void OnTriggerEnter2D(Collider2D other)
+        {
+            GetComponentInParent<BoneAnimation>().FireColliderTrigger(BoneColliderTag, other);
+        }
     }
 
     public class BoneAnimation : MonoBehaviour
     {
         public Material[] mMaterials = new Material[0];
         public Dictionary<string, string> TextureSwaps = new Dictionary<string, string>();
+        public Dictionary<string, float> ClipLengths = new Dictionary<string, float>();
+        float clipTime;
         readonly Dictionary<string, AnimationStateSM> states = new Dictionary<string, AnimationStateSM>();
         UserTriggerDelegate userTriggers;
         ColliderTriggerDelegate colliderTriggers;
@@ -61,6 +69,7 @@ namespace SmoothMoves
         {
             CurrentClip = clipName;
             queued = null;
+            clipTime = 0f;
             return true;
         }
 
@@ -82,6 +91,16 @@ namespace SmoothMoves
             {
                 CurrentClip = queued;
                 queued = null;
+                clipTime = 0f;
+            }
+        }
+
+        void Update()
+        {
+            float length;
+            if (CurrentClip != null && ClipLengths.TryGetValue(CurrentClip, out length) && (clipTime += Time.deltaTime) >= length)
+            {
+                Stop(CurrentClip);
             }
         }
 

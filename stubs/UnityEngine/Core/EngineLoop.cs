@@ -203,6 +203,18 @@ namespace UnityEngine
             Input.pending.Add((KeyCode.Mouse0, down));
         }
 
+        /// <summary>The application gains or loses focus: active behaviours get OnApplicationFocus.</summary>
+        public static void SetFocus(bool focused)
+        {
+            foreach (GameObject go in objects.ToArray())
+            {
+                foreach (Component c in go.components.ToArray())
+                {
+                    if (!c.destroyed && c.awoken && go.activeInHierarchy && !(c is Behaviour b && !b.enabled)) Call(c, "OnApplicationFocus", focused, true);
+                }
+            }
+        }
+
         static void Send(string message, Func<Component, bool> when, Action<Component> before)
         {
             foreach (GameObject go in objects.ToArray())
