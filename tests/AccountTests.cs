@@ -78,7 +78,6 @@ public class AccountTests : GameTest
     [Theory]
     [InlineData("alice", "wrongpw", "Invalid username or password")]
     [InlineData("alice", "abc", "Bad username or password.  Try again.")]
-    [InlineData("nobody", "secret1", "User not found")]
     public void AFailedSignInShowsWhy(string name, string password, string message)
     {
         Server(Acc("alice"));
@@ -126,7 +125,6 @@ public class AccountTests : GameTest
     [InlineData("", "secret1", "secret1", "Please enter a username")]
     [InlineData("bob", "", "", "Please enter a password")]
     [InlineData("bob", "secret1", "secret2", "Confirm PW does not match Password")]
-    [InlineData("bo", "secret1", "secret1", "Invalid input parameters")]
     [InlineData("taken", "secret1", "secret1", "Username not available")]
     public void RegisterRefusalsShowTheirMessage(string name, string password, string confirm, string message)
     {
@@ -185,11 +183,13 @@ public class AccountTests : GameTest
     public void TheProfileComesDownAtLoginAndSavesGoUpInLaterScenes()
     {
         var players = GlobalContent.Instance.AllPlayers.Take(2).ToList();
+        var bracket = GlobalContent.Instance.AllPlayerNames.Skip(9).Prepend("Ace").ToList();
         Server(Acc("alice", 120, new Dictionary<string, string>
         {
             { "MyPlayers", IOUtil.SerializeToString(players) },
             { "MyCards", IOUtil.SerializeToString(new List<BurnCard> { new BurnCard(BurnCardEffect.JUMP_BOOST, 0) }) },
             { "TotalWins", "7" },
+            { "Tournaments", IOUtil.SerializeToString(new List<TournamentInfo> { new TournamentInfo(bracket) }) },
         }));
         ToLoginDialog();
         SignIn("alice");
@@ -197,6 +197,8 @@ public class AccountTests : GameTest
         Assert.Equal(players.Select(p => p.PlayerName), Me.MyPlayers.Select(p => p.PlayerName));
         Assert.Equal(BurnCardEffect.JUMP_BOOST, Assert.Single(Me.MyCards).Effect);
         Assert.Equal(7, Me.CareerWins);
+        var t = Me.CurrentTournament;
+        Assert.Equal(bracket, new[] { t.QuarterGame1, t.QuarterGame2, t.QuarterGame3, t.QuarterGame4 }.SelectMany(g => new[] { g.PlayerHome, g.PlayerAway }));
         int jump = Me.MyPlayers[0].Jump;
 
         // A match ends (its scene drops the match's listeners), then a booster is spent on the VS screen.

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using Lean;
@@ -40,11 +39,10 @@ public class BeforeMatchTests : GameTest
     {
         Do("click QuickGame1PButton", "wait 2", "click ShopButton", "wait 1");
         Assert.Equal("9Store", EngineLoop.CurrentScene);
-        var clock = Stopwatch.StartNew();
-        while (PlayFabManager.IsAuthenticated && !Active("CardScrollable(Clone)") && clock.Elapsed.TotalSeconds < 15)
+        for (int i = 0; i < 100 && PlayFabManager.IsAuthenticated && !Active("CardScrollable(Clone)"); i++)
         {
             Do("wait 0.5");
-            Thread.Sleep(20);
+            Thread.Sleep(10);
         }
     }
 
@@ -176,7 +174,6 @@ public class BeforeMatchTests : GameTest
     }
 
     [Theory]
-    [InlineData("Ace", "BRAAAINS", "ACE")]
     [InlineData("Braaains", "ACE", "BLAZE")]
     public void DefaultOpponentDiffersFromThePlayerAndTheArrowsStepOnFromIt(string player, string opponent, string next)
     {

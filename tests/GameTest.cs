@@ -18,6 +18,8 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        // The game's downloads (store pictures) go to a closed port of this machine: they fail at once.
+        Environment.SetEnvironmentVariable("GAME_WWW_HOST", "http://127.0.0.1:9");
         Restart();
     }
 

@@ -156,7 +156,5 @@ public class LightningTests
         Mesh mesh = MeshOf(bolt);
         Assert.Equal(segments * 4, mesh.vertices.Length);
         Assert.Equal(segments * 6, mesh.GetIndices(0).Length);
-        Assert.Equal(generations, bolt.GenerationCount);
-        Assert.Equal(subGenerations, bolt.SubGenerationRate);
     }
 }

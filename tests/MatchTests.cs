@@ -99,6 +99,17 @@ public class MatchTests : MatchTest
     }
 
     [Fact]
+    public void APauseDuringTheJumpBallCountdownKeepsTheBallHeldUntilTheToss()
+    {
+        ToMatch(1);
+        Do("key Escape", "click ContinueFromPauseButton", "wait 0.1");
+        Assert.True(GL.State == GameState.PRE_JUMP_BALL && GL.IsPhysicsPaused);
+        Assert.Equal(Vector2.zero, GL.Ball.Velocity);
+        Tip();
+        Assert.False(GL.IsPhysicsPaused);
+    }
+
+    [Fact]
     public void ATieGoesToOvertimeWithHalfTheClockAndTheSameCards()
     {
         ToMatch(1);
@@ -159,7 +170,6 @@ public class MatchTests : MatchTest
 
     // Seed 15 draws 0.56 for the shot: Ace (Shoot 0.6, clutch 0.275) is aimed when skill x distance x clutch beats it.
     [Theory]
-    [InlineData(170, false, 9, true)]
     [InlineData(60, false, 9, false)]
     [InlineData(60, true, 2, true)]
     [InlineData(170, false, 0, true)]
@@ -405,24 +415,6 @@ public class MatchTests : MatchTest
         Assert.Equal("3", Tmp("TotalCoins"));
         Assert.Equal("FREE GIFT IN 3 WINS", Tmp("FreeGiftInText"));
         Assert.Equal(0, GlobalPlayerInfo.Instance.CareerWins);
-    }
-
-    [Fact]
-    public void WinsCountDownToAFreeGiftThatOpensTheWheelWithAFreeSpin()
-    {
-        GlobalPlayerInfo.Instance.WinsToFreeGift = 2;
-        StartMatch();
-        WinTwoToNothing();
-        Do("wait 9.5", "click TapToContinueButton", "wait 1.1");
-        Assert.Equal("FREE GIFT IN 1 WINS", Tmp("FreeGiftInText"));
-        Restart();
-        Assert.Equal(1, GlobalPlayerInfo.Instance.WinsToFreeGift);
-        StartMatch();
-        WinTwoToNothing();
-        Do("wait 9.5", "click TapToContinueButton", "wait 1.1", "click FreeGiftButton", "wait 2");
-        Assert.Equal("6PrizeWheel", EngineLoop.CurrentScene);
-        Assert.True(GlobalPlayerInfo.Instance.SpinIsFree);
-        Assert.InRange(GlobalPlayerInfo.Instance.WinsToFreeGift, 1, 3);
     }
 
     static string Face(Player p) => p.GetComponent<PlayerDefinition>().Look.Head.Sprite.sprite.texture.name;

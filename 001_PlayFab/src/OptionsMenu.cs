@@ -62,7 +62,7 @@ public class OptionsMenu : MonoBehaviour
     {
         GlobalContent.Instance.SetMusicVolume(MusicSlider.value);
         GlobalContent.Instance.SetSFXVolume(SFXSlider.value);
-        GlobalContent.Instance.SetCurrentLanguage(LeanLocalization.Instance.Languages.Find(x => string.Compare(x, Language.text, true) == 0) ?? Language.text);
+        GlobalContent.Instance.SetCurrentLanguage(LeanLocalization.Instance.Languages.Find(x => string.Compare(x, Language.text, true) == 0));
         GlobalContent.Instance.Save();
         Application.LoadLevel("1MainMenu");
     }

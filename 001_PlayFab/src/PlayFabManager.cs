@@ -360,6 +360,7 @@ public class PlayFabManager : MonoBehaviour
         }
 
         ShowLoading();
+        bCoinsPushed = false;
 
         // if we are authenticated, then the user was logged in using device anonymous
         // now we need to attach the username and password to this device anonymous account

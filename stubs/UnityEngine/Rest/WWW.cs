@@ -1,5 +1,6 @@
 // Stand-in for Unity's WWW (engine stand-in, not Unity's code): a real HTTP GET on a background task,
 // yielded on by coroutines until it is done. A failure sets error and leaves textures as they were.
+// The setting GAME_WWW_HOST (e.g. http://127.0.0.1:8080) sends every request to that host instead, same path.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -20,7 +21,7 @@ namespace UnityEngine
             {
                 try
                 {
-                    using (HttpResponseMessage response = await Client.GetAsync(url))
+                    using (HttpResponseMessage response = await Client.GetAsync(Target(url)))
                     {
                         if (response.IsSuccessStatusCode) bytes = await response.Content.ReadAsByteArrayAsync();
                         else error = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -32,6 +33,12 @@ namespace UnityEngine
                 }
                 done = true;
             });
+        }
+
+        static string Target(string url)
+        {
+            string host = Environment.GetEnvironmentVariable("GAME_WWW_HOST");
+            return string.IsNullOrEmpty(host) ? url : host.TrimEnd('/') + new Uri(url).PathAndQuery;
         }
 
         public string url { get; }
