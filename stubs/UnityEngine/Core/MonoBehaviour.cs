@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) => EngineLoop.invokes.Add(new EngineLoop.PendingInvoke(this, methodName, Time.time + time));
 
-        public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.Target == this && i.Method == methodName);
-
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine, null);
 
         public Coroutine StartCoroutine(string methodName)
@@ -24,7 +22,5 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(c => c.owner == this && c.methodName == methodName);
-        public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(c => c == routine);
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(c => c.owner == this);
     }
 }
