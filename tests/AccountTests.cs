@@ -10,8 +10,6 @@ using Xunit;
 
 public class AccountTests : GameTest
 {
-    static GlobalPlayerInfo Me => GlobalPlayerInfo.Instance;
-
     // The server's accounts as the game finds them (input): every password is "secret1".
     void Server(params object[] accounts) => File.WriteAllText(Path.Combine(DataFolder, "playfab-accounts.json"), JsonSerializer.Serialize(accounts));
 

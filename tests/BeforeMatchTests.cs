@@ -1,8 +1,6 @@
 using System.Linq;
 using System.Threading;
 using Lean;
-using PlayFab;
-using PlayFab.ClientModels;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -12,8 +10,6 @@ using Xunit;
 /// <summary>Options, the VS screen and its cards, rate to unlock, the store, the loading screen, ads.</summary>
 public class BeforeMatchTests : GameTest
 {
-    static GlobalPlayerInfo Me => GlobalPlayerInfo.Instance;
-
     void ToVs(params string[] vsCommands)
     {
         ToMainMenu();
@@ -44,13 +40,6 @@ public class BeforeMatchTests : GameTest
             Do("wait 0.5");
             Thread.Sleep(10);
         }
-    }
-
-    static int ServerCoins()
-    {
-        int coins = -1;
-        PlayFabClientAPI.GetUserCombinedInfo(new GetUserCombinedInfoRequest(), r => coins = r.VirtualCurrency["GC"], null);
-        return coins;
     }
 
     [Fact]

@@ -58,6 +58,16 @@ public abstract class GameTest : IDisposable
 
     protected bool Logged(string part) => Log.Any(l => l.Contains(part));
 
+    protected static GlobalPlayerInfo Me => GlobalPlayerInfo.Instance;
+
+    /// <summary>The signed-in player's coins on the server.</summary>
+    protected static int ServerCoins()
+    {
+        int coins = -1;
+        PlayFab.PlayFabClientAPI.GetUserCombinedInfo(new PlayFab.ClientModels.GetUserCombinedInfoRequest(), r => coins = r.VirtualCurrency["GC"], null);
+        return coins;
+    }
+
     /// <summary>Statics start anew in a new process; in one test process they are cleared here.</summary>
     static void NewProcess()
     {

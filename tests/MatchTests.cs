@@ -362,13 +362,6 @@ public class MatchTests : MatchTest
 
     static string Tmp(string name) => Get<TMPro.TextMeshProUGUI>(name).text;
 
-    static int ServerCoins()
-    {
-        int coins = -1;
-        PlayFab.PlayFabClientAPI.GetUserCombinedInfo(new PlayFab.ClientModels.GetUserCombinedInfoRequest(), r => coins = r.VirtualCurrency["GC"], null);
-        return coins;
-    }
-
     // Full time after one swished basket by the user: 2 points and 1 bonus coin.
     void WinTwoToNothing()
     {

@@ -1,26 +1,15 @@
 using System.Linq;
-using PlayFab;
-using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PrizeWheelTests : GameTest
+public class PrizeWheelTests : MatchTest
 {
-    static GlobalPlayerInfo Me => GlobalPlayerInfo.Instance;
-
     /// <summary>Coins as a match's results award them: on the server and in the coin total.</summary>
     static void Award(int coins)
     {
         PlayFabManager.Instance.AddCoins(coins);
         Me.CoinTotal += coins;
-    }
-
-    static int ServerCoins()
-    {
-        int gc = -1;
-        PlayFabClientAPI.GetUserCombinedInfo(new GetUserCombinedInfoRequest { GetVirtualCurrency = true }, r => gc = r.VirtualCurrency["GC"], null);
-        return gc;
     }
 
     /// <summary>The main menu after the device login, then the VS screen with these coins.</summary>
@@ -32,10 +21,10 @@ public class PrizeWheelTests : GameTest
         Do("click QuickGame1PButton", "wait 2");
     }
 
-    static string SoundAfter(params string[] commands)
+    string SoundAfter(params string[] commands)
     {
         GameSounds.Instance.Play("");
-        foreach (string c in commands) Commands.Run(c);
+        Do(commands);
         return GameSounds.Instance.LastSound;
     }
 
@@ -107,14 +96,6 @@ public class PrizeWheelTests : GameTest
         Assert.Equal(50, Me.CoinTotal);
     }
 
-    // The jump ball's toss, and the host standing in for gravity once it is in the air.
-    void Tip()
-    {
-        for (int i = 0; i < 100 && EngineLoop.CurrentScene != "5BBall"; i++) Do("wait 0.1");
-        for (int i = 0; i < 200 && GameLogic.Instance.State != GameState.JUMP_BALL_IN_AIR; i++) Do("wait 0.05");
-        Do("velocity basketball 0 -100", "wait 0.05");
-    }
-
     // winsLeft is the count earlier wins left; the match is won with a basket at the away hoop, or lost at the home one.
     [Theory]
     [InlineData(1, true, true)]
@@ -126,9 +107,10 @@ public class PrizeWheelTests : GameTest
         Me.WinsToFreeGift = winsLeft;
         Me.Save();
         Do("click StartGameButton");
+        for (int i = 0; i < 100 && EngineLoop.CurrentScene != "5BBall"; i++) Do("wait 0.1");
         Tip();
-        int x = win ? 240 : -240;
-        Do($"move basketball {x} 80", "wait 0.05", $"move basketball {x} 20", "wait 1.5");
+        Basket(win ? 240 : -240);
+        Do("wait 1.45");
         Tip();
         Do("wait 18", "hit basketball Floor", "wait 8", "click TapToContinueButton", "wait 1.5");
         Assert.Equal(gift, Active("FreeGiftButton"));

@@ -7,8 +7,7 @@ using Xunit;
 
 public class TournamentTests : GameTest
 {
-    static GlobalPlayerInfo GPI => GlobalPlayerInfo.Instance;
-    static TournamentInfo Tourney => GPI.CurrentTournament;
+    static TournamentInfo Tourney => Me.CurrentTournament;
     static TournamentGame[] Games => new[] { Tourney.QuarterGame1, Tourney.QuarterGame2, Tourney.QuarterGame3, Tourney.QuarterGame4, Tourney.SemiGame1, Tourney.SemiGame2, Tourney.ChampGame };
     static int Decided => Games.Count(g => g.HasWinner());
 
@@ -80,7 +79,7 @@ public class TournamentTests : GameTest
         Assert.Equal("BRAAAINS", TextOf("PlayerName"));
         Do("click SelectButton", "wait 1.1");
         Assert.Equal("3Tournament", EngineLoop.CurrentScene);
-        Assert.Equal("Braaains", GPI.CurrentPlayer);
+        Assert.Equal("Braaains", Me.CurrentPlayer);
         Assert.Contains(Games.Take(4), g => g.HasPlayer("Braaains"));
     }
 
@@ -176,7 +175,7 @@ public class TournamentTests : GameTest
         Do("click NewTournamentButton", "wait 1.1");
         Assert.Equal(0, Decided);
         Restart();
-        Assert.NotNull(GPI.GetMyPlayerInfo(unlocked));
+        Assert.NotNull(Me.GetMyPlayerInfo(unlocked));
         Assert.Contains(unlocked, GlobalContent.Instance.UnlockedPlayerNames);
     }
 

@@ -8,7 +8,7 @@ public class GameEvent
 
 // The shared event hub: listeners register per event type and Raise calls those of the event's
 // type. Destroy drops every listener but those of saves, which push the profile to the server from
-// any scene; the next use of Instance starts a hub with just those.
+// any scene.
 public class GameEvents
 {
     private static GameEvents _instance;
@@ -72,10 +72,9 @@ public class GameEvents
         List<Delegate> saves;
         listeners.TryGetValue(typeof(PlayerInfoSavedEvent), out saves);
         listeners.Clear();
-        if (_instance == this)
+        if (saves != null)
         {
-            _instance = null;
-            if (saves != null) Instance.listeners[typeof(PlayerInfoSavedEvent)] = saves;
+            listeners[typeof(PlayerInfoSavedEvent)] = saves;
         }
     }
 }

@@ -44,10 +44,7 @@ public class GlobalPlayerInfo
     public void Login(string user, string pw)
     {
         if (string.IsNullOrEmpty(user)) return;
-        AutoLoginUsername = user;
-        AutoLoginPassword = pw;
-        SocialLoginStatus = SocialUserStatus.LOGGED_IN;
-        SaveLoginInfo();
+        SaveLoginInfo(user, pw, SocialUserStatus.LOGGED_IN);
     }
 
     /// <summary>
@@ -56,10 +53,7 @@ public class GlobalPlayerInfo
     /// </summary>
     public void Logout()
     {
-        AutoLoginUsername = string.Empty;
-        AutoLoginPassword = string.Empty;
-        SocialLoginStatus = SocialUserStatus.CANCELED;
-        SaveLoginInfo();
+        SaveLoginInfo(string.Empty, string.Empty, SocialUserStatus.CANCELED);
 
         if (!string.IsNullOrEmpty(CurrentLoggedInUser))
         {
@@ -73,14 +67,14 @@ public class GlobalPlayerInfo
     /// </summary>
     public void SaveLoginInfo(string user, string pw)
     {
-        AutoLoginUsername = user ?? string.Empty;
-        AutoLoginPassword = pw ?? string.Empty;
-        SocialLoginStatus = SocialUserStatus.NONE;
-        SaveLoginInfo();
+        SaveLoginInfo(user ?? string.Empty, pw ?? string.Empty, SocialUserStatus.NONE);
     }
 
-    void SaveLoginInfo()
+    void SaveLoginInfo(string user, string pw, SocialUserStatus status)
     {
+        AutoLoginUsername = user;
+        AutoLoginPassword = pw;
+        SocialLoginStatus = status;
         PlayerPrefs.SetString("Login/Username", AutoLoginUsername);
         PlayerPrefs.SetString("Login/Password", AutoLoginPassword);
         PlayerPrefs.SetInt("Login/Status", (int)SocialLoginStatus);
@@ -428,14 +422,9 @@ public class GlobalPlayerInfo
     /// </summary>
     public void Load()
     {
-        string players = PlayerPrefs.GetString(Key("MyPlayers"), string.Empty);
-        if (players.Length > 0) DeserializeMyPlayers(players);
-        else SetToDefaultMyPlayers();
-
-        string cards = PlayerPrefs.GetString(Key("MyCards"), string.Empty);
-        if (cards.Length > 0) DeserializeMyCards(cards);
-        else SetToDefaultMyCards();
-
+        // Empty (never saved) data gives the defaults, as unreadable data does.
+        DeserializeMyPlayers(PlayerPrefs.GetString(Key("MyPlayers"), string.Empty));
+        DeserializeMyCards(PlayerPrefs.GetString(Key("MyCards"), string.Empty));
         DeserializeTournaments(PlayerPrefs.GetString(Key("Tournaments"), string.Empty));
 
         int wins;

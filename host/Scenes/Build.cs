@@ -61,11 +61,6 @@ public static partial class Scenes
         return Ui(name, parent, active).AddComponent<T>();
     }
 
-    static T Add<T>(GameObject go) where T : Component
-    {
-        return go.AddComponent<T>();
-    }
-
     static GameObject Tagged(GameObject go, string tag)
     {
         go.tag = tag;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PlayFab.ClientModels
 {
-    public enum UserOrigination { Organic, Android, IOS }
+    public enum UserOrigination { }
 
     public class LoginWithAndroidDeviceIDRequest
     {

@@ -37,16 +37,13 @@ namespace Endgame
         public List<ListViewItem> Items { get; } = new List<ListViewItem>();
         public int DefaultItemButtonHeight { get; set; }
         public int ColumnHeaderHeight { get; set; }
-        public bool LayoutSuspended { get; private set; }
 
         public void SuspendLayout()
         {
-            LayoutSuspended = true;
         }
 
         public void ResumeLayout()
         {
-            LayoutSuspended = false;
         }
     }
 }

@@ -13,43 +13,37 @@ namespace EnhancedUI.EnhancedScroller
 
     public class EnhancedScrollerCellView : MonoBehaviour
     {
-        public string cellIdentifier;
-        public int dataIndex;
-        public int cellIndex;
     }
 
     public class EnhancedScroller : MonoBehaviour
     {
         public IEnhancedScrollerDelegate Delegate { get; set; }
         public int StartCellViewIndex { get; private set; }
-        public List<EnhancedScrollerCellView> CellViews { get; } = new List<EnhancedScrollerCellView>();
-        public List<float> CellSizes { get; } = new List<float>();
+        readonly List<EnhancedScrollerCellView> cellViews = new List<EnhancedScrollerCellView>();
+        int cellCount;
 
         public void ReloadData()
         {
-            foreach (EnhancedScrollerCellView view in CellViews)
+            foreach (EnhancedScrollerCellView view in cellViews)
             {
                 if (view != null)
                 {
                     Destroy(view.gameObject);
                 }
             }
-            CellViews.Clear();
-            CellSizes.Clear();
+            cellViews.Clear();
+            cellCount = 0;
             if (Delegate == null)
             {
                 return;
             }
-            int count = Delegate.GetNumberOfCells(this);
-            for (int i = 0; i < count; i++)
+            cellCount = Delegate.GetNumberOfCells(this);
+            for (int i = 0; i < cellCount; i++)
             {
-                CellSizes.Add(Delegate.GetCellViewSize(this, i));
                 EnhancedScrollerCellView view = Delegate.GetCellView(this, i, i);
                 if (view != null)
                 {
-                    view.dataIndex = i;
-                    view.cellIndex = i;
-                    CellViews.Add(view);
+                    cellViews.Add(view);
                 }
             }
             JumpToDataIndex(StartCellViewIndex);
@@ -57,7 +51,7 @@ namespace EnhancedUI.EnhancedScroller
 
         public void JumpToDataIndex(int dataIndex)
         {
-            StartCellViewIndex = Mathf.Clamp(dataIndex, 0, Mathf.Max(0, CellSizes.Count - 1));
+            StartCellViewIndex = Mathf.Clamp(dataIndex, 0, Mathf.Max(0, cellCount - 1));
         }
 
         public EnhancedScrollerCellView GetCellView(EnhancedScrollerCellView cellPrefab)

@@ -27,14 +27,6 @@ namespace Lean
             return instance;
         }
 
-        void Awake()
-        {
-            if (instance == null)
-            {
-                instance = this;
-            }
-        }
-
         public void SetLanguage(string newLanguage)
         {
             if (Languages.Contains(newLanguage))

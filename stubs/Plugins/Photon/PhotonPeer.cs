@@ -27,8 +27,6 @@ public static class PhotonPeer
     // "OnPhotonSerializeView" (the state of its own views).
     public static readonly List<Message> Sent = new List<Message>();
 
-    public static PhotonPlayer Player { get { return PhotonNetwork.Other; } }
-
     public static void Reset()
     {
         PhotonNetwork.Reset();
@@ -84,7 +82,7 @@ public static class PhotonPeer
     {
         var view = InRoomView(viewID);
         if (view != null)
-            view.Receive(method, args, PhotonNetwork.Other);
+            view.Receive(method, args);
     }
 
     public static void Rpc(GameObject target, string method, params object[] args)
@@ -108,9 +106,8 @@ public static class PhotonPeer
         if (view == null)
             return;
         var stream = new PhotonStream(false, values);
-        var info = new PhotonMessageInfo(PhotonNetwork.Other, view);
         foreach (var mb in view.GetComponents<MonoBehaviour>())
-            PhotonNetwork.Call(mb, "OnPhotonSerializeView", stream, info);
+            PhotonNetwork.Call(mb, "OnPhotonSerializeView", stream, new PhotonMessageInfo());
     }
 
     static bool Together()

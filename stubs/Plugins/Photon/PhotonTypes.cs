@@ -14,7 +14,6 @@ public class PhotonPlayer
     public int ID { get; internal set; }
     public string name { get; set; }
     public bool isLocal { get; private set; }
-    public bool isMasterClient { get { return PhotonNetwork.Master == this; } }
 }
 
 public enum PhotonTargets
@@ -40,7 +39,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get; private set; }
-    public bool isReading { get { return !isWriting; } }
 
     public void SendNext(object obj)
     {
@@ -62,12 +60,4 @@ public class PhotonStream
 
 public struct PhotonMessageInfo
 {
-    public PhotonMessageInfo(PhotonPlayer sender, PhotonView view)
-    {
-        this.sender = sender;
-        photonView = view;
-    }
-
-    public PhotonPlayer sender;
-    public PhotonView photonView;
 }

@@ -37,7 +37,7 @@ public class PhotonView : MonoBehaviour
         nextSerialize = Time.time + 0.1f;
         var stream = new PhotonStream(true, null);
         foreach (var mb in GetComponents<MonoBehaviour>())
-            PhotonNetwork.Call(mb, "OnPhotonSerializeView", stream, new PhotonMessageInfo(PhotonNetwork.player, this));
+            PhotonNetwork.Call(mb, "OnPhotonSerializeView", stream, new PhotonMessageInfo());
         if (stream.Count > 0)
             PhotonPeer.Sent.Add(new PhotonPeer.Message(viewID, "OnPhotonSerializeView", stream.ToArray()));
     }
@@ -57,10 +57,10 @@ public class PhotonView : MonoBehaviour
     {
         PhotonPeer.Sent.Add(new PhotonPeer.Message(viewID, methodName, parameters));
         if (target == PhotonTargets.All)
-            Receive(methodName, parameters, PhotonNetwork.player);
+            Receive(methodName, parameters);
     }
 
-    internal void Receive(string methodName, object[] args, PhotonPlayer sender)
+    internal void Receive(string methodName, object[] args)
     {
         bool found = false;
         foreach (var mb in GetComponents<MonoBehaviour>())
@@ -80,7 +80,7 @@ public class PhotonView : MonoBehaviour
                     call[i] = args[i] is string && type != typeof(string) ? System.Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture) : args[i];
                 }
                 if (withInfo)
-                    call[args.Length] = new PhotonMessageInfo(sender, this);
+                    call[args.Length] = new PhotonMessageInfo();
                 method.Invoke(mb, call);
                 found = true;
             }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Reign
 {
-    public enum InAppPurchaseTypes { Consumable, NonConsumable }
+    public enum InAppPurchaseTypes { Consumable }
 
     public enum InAppPurchaseAPIs { MicrosoftStore, BlackBerryWorld, iOSAppleStore, AndroidGooglePlay }
 
@@ -17,16 +17,10 @@ namespace Reign
     public class InAppPurchaseID
     {
         public string ID;
-        public decimal Price;
-        public string CurrencySymbol;
-        public InAppPurchaseTypes Type;
 
         public InAppPurchaseID(string id, decimal price, string currencySymbol, InAppPurchaseTypes type)
         {
             ID = id;
-            Price = price;
-            CurrencySymbol = currencySymbol;
-            Type = type;
         }
     }
 

@@ -17,7 +17,7 @@ namespace SmoothMoves
 
     public class ColliderTriggerEvent
     {
-        public enum TRIGGER_TYPE { OnTriggerEnter2D, OnTriggerStay2D, OnTriggerExit2D }
+        public enum TRIGGER_TYPE { OnTriggerEnter2D }
 
         public string tag;
         public TRIGGER_TYPE triggerType;
@@ -42,7 +42,6 @@ namespace SmoothMoves
     public class BoneAnimation : MonoBehaviour
     {
         public Material[] mMaterials = new Material[0];
-        public Dictionary<string, string> TextureSwaps = new Dictionary<string, string>();
         public Dictionary<string, float> ClipLengths = new Dictionary<string, float>();
         float clipTime;
         readonly Dictionary<string, AnimationStateSM> states = new Dictionary<string, AnimationStateSM>();
@@ -133,7 +132,6 @@ namespace SmoothMoves
 
         public void SwapTexture(string searchAtlasName, string searchTextureName, string replaceAtlasName, string replaceTextureName)
         {
-            TextureSwaps[searchAtlasName + "/" + searchTextureName] = replaceAtlasName + "/" + replaceTextureName;
         }
 
         public void SwapMaterial(Material original, Material replacement)
@@ -165,11 +163,11 @@ namespace SmoothMoves
             }
         }
 
-        public void FireColliderTrigger(string tag, Collider2D otherCollider, ColliderTriggerEvent.TRIGGER_TYPE triggerType = ColliderTriggerEvent.TRIGGER_TYPE.OnTriggerEnter2D)
+        public void FireColliderTrigger(string tag, Collider2D otherCollider)
         {
             if (colliderTriggers != null)
             {
-                colliderTriggers(new ColliderTriggerEvent { tag = tag, triggerType = triggerType, otherCollider = otherCollider });
+                colliderTriggers(new ColliderTriggerEvent { tag = tag, triggerType = ColliderTriggerEvent.TRIGGER_TYPE.OnTriggerEnter2D, otherCollider = otherCollider });
             }
         }
     }

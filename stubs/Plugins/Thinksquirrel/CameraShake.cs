@@ -1,4 +1,4 @@
-// Stand-in for Thinksquirrel's Camera Shake component (plugin stand-in, not the vendor's code): counts shakes, renders nothing.
+// Stand-in for Thinksquirrel's Camera Shake component (plugin stand-in, not the vendor's code): shakes nothing.
 using UnityEngine;
 
 namespace Thinksquirrel.Utilities
@@ -7,16 +7,12 @@ namespace Thinksquirrel.Utilities
     {
         public enum ShakeType { CameraMatrix }
 
-        public int ShakeCount { get; private set; }
-
         public void Shake()
         {
-            ShakeCount++;
         }
 
         public void Shake(ShakeType shakeType, int numberOfShakes, Vector3 shakeAmount, Vector3 rotationAmount, float distance, float speed, float decay, float uiShakeModifier, bool multiplyByTimeScale)
         {
-            ShakeCount++;
         }
     }
 }

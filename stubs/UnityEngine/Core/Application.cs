@@ -6,9 +6,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static int targetFrameRate { get; set; } = -1;
-        public static string loadedLevelName => EngineLoop.CurrentScene;
 
         public static string persistentDataPath
         {

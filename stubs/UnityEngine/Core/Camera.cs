@@ -13,7 +13,6 @@ namespace UnityEngine
             .FirstOrDefault(c => c is not null && c.enabled);
 
         public float aspect { get => aspectOverride ?? (float)Screen.width / Screen.height; set => aspectOverride = value; }
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
     }
 

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Component and Behaviour (engine stand-in, not Unity's code).
-using System;
 
 namespace UnityEngine
 {
@@ -15,7 +14,6 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) => owner.tag == tag;
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static bool assetMode;
-        internal static float levelLoadTime;
         internal static string dataFolder = DefaultDataFolder();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
@@ -63,7 +62,7 @@ namespace UnityEngine
             EngineLoop.dataFolder = dataFolder != null ? Path.GetFullPath(dataFolder) : DefaultDataFolder();
             PlayerPrefs.Reload();
             RestState.Reset();
-            Time.time = Time.unscaledTime = Time.unscaledDeltaTime = Time.frameDelta = Time.fixedStepTime = levelLoadTime = fixedAccumulator = 0;
+            Time.time = Time.frameDelta = fixedAccumulator = 0;
             Time.frameCount = 0;
             Time.timeScale = 1;
             Time.fixedDeltaTime = 0.02f;
@@ -128,7 +127,6 @@ namespace UnityEngine
             }
             foreach (GameObject go in objects.Where(g => g.transform.parent is null && !g.keepOnLoad).ToArray()) DestroyNow(go);
             CurrentScene = name;
-            levelLoadTime = Time.time;
             Build(build);
         }
 
@@ -142,27 +140,24 @@ namespace UnityEngine
         {
             Input.Apply();
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
-            Time.unscaledTime += dt;
             Time.frameDelta = dt * Time.timeScale;
             Time.time += Time.frameDelta;
-            Send("Start", c => !c.started, c => c.started = true);
+            SendStart();
             fixedAccumulator += Time.frameDelta;
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedStepTime += Time.fixedDeltaTime;
                 Time.inFixedStep = true;
                 try
                 {
-                    Send("FixedUpdate", c => c.started, null);
+                    Send("FixedUpdate");
                 }
                 finally
                 {
                     Time.inFixedStep = false;
                 }
             }
-            Send("Update", c => c.started, null);
+            Send("Update");
             foreach (PendingInvoke inv in invokes.Where(i => i.Due <= Time.time).ToArray())
             {
                 invokes.Remove(inv);
@@ -197,33 +192,36 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down) => Input.pending.Add((key, down));
 
-        public static void SetMouse(Vector3 screenPos, bool down)
-        {
-            Input.mousePosition = screenPos;
-            Input.pending.Add((KeyCode.Mouse0, down));
-        }
-
         /// <summary>The application gains or loses focus: active behaviours get OnApplicationFocus.</summary>
         public static void SetFocus(bool focused)
         {
-            foreach (GameObject go in objects.ToArray())
+            foreach (Component c in Receivers()) Call(c, "OnApplicationFocus", focused, true);
+        }
+
+        static void SendStart()
+        {
+            foreach (Component c in Receivers())
             {
-                foreach (Component c in go.components.ToArray())
-                {
-                    if (!c.destroyed && c.awoken && go.activeInHierarchy && !(c is Behaviour b && !b.enabled)) Call(c, "OnApplicationFocus", focused, true);
-                }
+                if (c.started) continue;
+                c.started = true;
+                Call(c, "Start", null, false);
             }
         }
 
-        static void Send(string message, Func<Component, bool> when, Action<Component> before)
+        static void Send(string message)
+        {
+            foreach (Component c in Receivers()) if (c.started) Call(c, message, null, false);
+        }
+
+        // The awoken, enabled components of active objects, each checked just before it is handed out,
+        // so one that an earlier call destroyed or disabled is skipped.
+        static IEnumerable<Component> Receivers()
         {
             foreach (GameObject go in objects.ToArray())
             {
                 foreach (Component c in go.components.ToArray())
                 {
-                    if (c.destroyed || !c.awoken || !go.activeInHierarchy || (c is Behaviour b && !b.enabled) || !when(c)) continue;
-                    before?.Invoke(c);
-                    Call(c, message, null, false);
+                    if (!c.destroyed && c.awoken && go.activeInHierarchy && !(c is Behaviour b && !b.enabled)) yield return c;
                 }
             }
         }

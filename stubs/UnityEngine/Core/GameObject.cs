@@ -30,9 +30,7 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
@@ -43,8 +41,6 @@ namespace UnityEngine
             active = value;
             if (was != activeInHierarchy) EngineLoop.ActiveChanged(this);
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         void Attach(Component c)
         {
@@ -58,10 +54,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                {
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
-                }
+                if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             }
             var c = (Component)Activator.CreateInstance(type, true);
             if (c is Transform t)
@@ -153,7 +146,5 @@ namespace UnityEngine
         }
 
         public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 }

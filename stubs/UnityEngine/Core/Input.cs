@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input (engine stand-in, not Unity's code); EngineLoop.SetKey/SetMouse feed it.
+// Stand-in for Unity's UnityEngine.Input (engine stand-in, not Unity's code); EngineLoop.SetKey feeds it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,45 +8,11 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         internal static readonly List<(KeyCode key, bool down)> pending = new List<(KeyCode, bool)>();
 
-        public static Vector3 mousePosition { get; internal set; }
-        public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => down.Count > 0;
-        public static int touchCount => 0;
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
-        public static bool GetButton(string name) => held.Contains(Button(name));
-        public static bool GetButtonDown(string name) => down.Contains(Button(name));
-        public static bool GetButtonUp(string name) => up.Contains(Button(name));
-        public static float GetAxisRaw(string name) => GetAxis(name);
-
-        public static float GetAxis(string name)
-        {
-            switch (name)
-            {
-                case "Horizontal": return Axis(KeyCode.RightArrow, KeyCode.D) - Axis(KeyCode.LeftArrow, KeyCode.A);
-                case "Vertical": return Axis(KeyCode.UpArrow, KeyCode.W) - Axis(KeyCode.DownArrow, KeyCode.S);
-                default: return 0f;
-            }
-        }
-
-        static float Axis(KeyCode a, KeyCode b) => held.Contains(a) || held.Contains(b) ? 1f : 0f;
-
-        static KeyCode Button(string name)
-        {
-            switch (name)
-            {
-                case "Fire1": return KeyCode.Mouse0;
-                case "Jump": return KeyCode.Space;
-                case "Submit": return KeyCode.Return;
-                case "Cancel": return KeyCode.Escape;
-                default: return KeyCode.None;
-            }
-        }
 
         internal static void Apply()
         {
@@ -66,7 +32,6 @@ namespace UnityEngine
             down.Clear();
             up.Clear();
             pending.Clear();
-            mousePosition = Vector3.zero;
         }
     }
 

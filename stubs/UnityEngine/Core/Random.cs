@@ -14,14 +14,5 @@ namespace UnityEngine
         // The max is exclusive; with max < min Unity returns a value in (max, min].
         public static int Range(int min, int max) =>
             min == max ? min : min < max ? rng.Next(min, max) : max + 1 + rng.Next(min - max);
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r);
-            }
-        }
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for Unity's Renderer, MeshRenderer, MeshFilter, Mesh, Material and Shader (engine stand-in, not Unity's code); they keep what code sets.
-using System;
+// Stand-in for Unity's Renderer, MeshRenderer, MeshFilter, Mesh and Material (engine stand-in, not Unity's code); they keep what code sets.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,7 +34,6 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get => sharedMesh ??= new Mesh(); set => sharedMesh = value; }
     }
 
     // Arrays are copied in and out, as Unity does.
@@ -47,53 +45,21 @@ namespace UnityEngine
         Vector4[] tans = new Vector4[0];
         int[] indices = new int[0];
 
-        public bool isDynamic { get; private set; }
-        public int vertexCount => verts.Length;
         public Vector3[] vertices { get => Copy(verts); set => verts = Copy(value); }
         public Vector3[] normals { get => Copy(norms); set => norms = Copy(value); }
         public Vector2[] uv { get => Copy(uvs); set => uvs = Copy(value); }
         public Color32[] colors32 { get => Copy(cols); set => cols = Copy(value); }
-        public Color[] colors { get => Array.ConvertAll(cols, c => (Color)c); set => cols = Array.ConvertAll(value ?? new Color[0], c => (Color32)c); }
         public Vector4[] tangents { get => Copy(tans); set => tans = Copy(value); }
-        public int[] triangles { get => Copy(indices); set => indices = Copy(value); }
 
         static T[] Copy<T>(T[] a) => a == null ? new T[0] : (T[])a.Clone();
 
-        public void MarkDynamic() => isDynamic = true;
+        public void MarkDynamic() { }
         public void SetIndices(int[] indices, MeshTopology topology, int submesh) => this.indices = Copy(indices);
         public int[] GetIndices(int submesh) => Copy(indices);
         public void RecalculateBounds() { }
-        public void RecalculateNormals() { }
-
-        public void Clear()
-        {
-            verts = norms = new Vector3[0];
-            uvs = new Vector2[0];
-            cols = new Color32[0];
-            tans = new Vector4[0];
-            indices = new int[0];
-        }
     }
 
     public class Material : Object
     {
-        public Material(Shader shader) { this.shader = shader; }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            color = source.color;
-            mainTexture = source.mainTexture;
-            name = source.name;
-        }
-
-        public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
-    }
-
-    public sealed class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 }

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
-        public void Apply() { }
-
         // Reads the size from PNG or JPEG data; pixels are not kept.
         public bool LoadImage(byte[] data)
         {
@@ -62,16 +60,10 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite
         {
             texture = texture,
-            rect = rect,
-            pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-            pixelsPerUnit = pixelsPerUnit,
             name = texture != null ? texture.name : ""
         };
     }
@@ -80,11 +72,9 @@ namespace UnityEngine
     {
         readonly byte[] data;
 
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] data) { this.data = data; }
 
         public string text => Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
-        public byte[] bytes => (byte[])data.Clone();
         public override string ToString() => text;
     }
 }

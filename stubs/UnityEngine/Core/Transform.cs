@@ -35,7 +35,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => pos; set { pos = value; Changed(); } }
         public Quaternion localRotation { get => rot; set { rot = value; Changed(); } }
         public Vector3 localScale { get => scale; set { scale = value; Changed(); } }
-        public Vector3 localEulerAngles { get => rot.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -51,7 +50,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentT is null ? scale : Vector3.Scale(parentT.lossyScale, scale);
-        public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
 
@@ -78,8 +76,6 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
         public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root => parentT is null ? this : parentT.root;
@@ -134,17 +130,12 @@ namespace UnityEngine
         public Transform FindChild(string path) => Find(path);
 
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             Vector3 d = worldPosition - position;
             if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
         }
-
-        public void Rotate(Vector3 eulers) => localRotation = rot * Quaternion.Euler(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }

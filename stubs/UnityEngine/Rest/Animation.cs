@@ -1,7 +1,6 @@
 // Stand-in for Unity's Animator, legacy Animation and AnimationState (engine stand-in, not Unity's code).
-// Nothing animates: they keep which state or clip was played so the host and tests can read it.
+// Nothing animates: an Animator keeps which state was played so the host and tests can read it; an Animation has no clips.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -26,8 +25,6 @@ namespace UnityEngine
 
     public sealed class AnimationState
     {
-        internal AnimationState(string name) { this.name = name; }
-
         public string name { get; }
         public bool enabled { get; set; }
         public float speed { get; set; } = 1f;
@@ -35,18 +32,8 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour, IEnumerable
     {
-        readonly List<AnimationState> states = new List<AnimationState>();
+        public AnimationState this[string name] { get { return null; } }
 
-        public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
-
-        public bool Play(string animation)
-        {
-            AnimationState state = this[animation];
-            if (state == null) states.Add(state = new AnimationState(animation));
-            foreach (AnimationState s in states) s.enabled = s == state;
-            return true;
-        }
-
-        public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
+        public IEnumerator GetEnumerator() { return new AnimationState[0].GetEnumerator(); }
     }
 }

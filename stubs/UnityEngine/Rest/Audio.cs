@@ -1,5 +1,5 @@
 // Stand-in for Unity's AudioSource, AudioClip and AudioListener (engine stand-in, not Unity's code).
-// No sound is made: a source keeps whether it plays.
+// No sound is made.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -8,10 +8,8 @@ namespace UnityEngine
 
     public sealed class AudioSource : Behaviour
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public sealed class AudioListener : Behaviour

@@ -23,20 +23,10 @@ namespace UnityEngine
         public static string deviceModel { get { return "Stand-in PC"; } }
     }
 
+    // Only passed to Sprite.Create, which keeps no rectangle.
     public struct Rect
     {
-        public float x { get; set; }
-        public float y { get; set; }
-        public float width { get; set; }
-        public float height { get; set; }
-
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
-        }
+        public Rect(float x, float y, float width, float height) { }
     }
 
     public struct Bounds

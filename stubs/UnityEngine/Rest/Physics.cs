@@ -1,7 +1,6 @@
 // Stand-in for Unity's 2D and 3D physics types (engine stand-in, not Unity's code). No simulation: bodies keep
 // the velocity code or host gives them; the host delivers collisions as messages built with the public ctors.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -78,23 +77,12 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        static readonly HashSet<int> ignored = new HashSet<int>();
-
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
-        static int Key(int a, int b) { return Math.Min(a, b) * 32 + Math.Max(a, b); }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-        {
-            if (ignore) ignored.Add(Key(layer1, layer2));
-            else ignored.Remove(Key(layer1, layer2));
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored.Contains(Key(layer1, layer2)); }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
 
         internal static void Reset()
         {
-            ignored.Clear();
             gravity = new Vector2(0f, -9.81f);
         }
     }
@@ -109,15 +97,11 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collision(ContactPoint[] contacts) { this.contacts = contacts; }
-
         public ContactPoint[] contacts { get; }
     }
 
     public struct ContactPoint
     {
-        public ContactPoint(Collider otherCollider) { this.otherCollider = otherCollider; }
-
         public Collider otherCollider { get; }
     }
 

@@ -34,20 +34,12 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public UnityEvent onClick { get; set; } = new UnityEvent();
     }
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public UnityEvent<bool> onValueChanged { get; set; } = new UnityEvent<bool>();
         bool on;
 
         public bool isOn
@@ -68,11 +60,7 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
         float current;
 
         public float value

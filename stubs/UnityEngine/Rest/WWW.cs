@@ -3,7 +3,6 @@
 // The setting GAME_WWW_HOST (e.g. http://127.0.0.1:8080) sends every request to that host instead, same path.
 using System;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -16,7 +15,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Task.Run(async () =>
             {
                 try
@@ -41,11 +39,8 @@ namespace UnityEngine
             return string.IsNullOrEmpty(host) ? url : host.TrimEnd('/') + new Uri(url).PathAndQuery;
         }
 
-        public string url { get; }
-        public bool isDone { get { return done; } }
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
-        public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
         public override bool keepWaiting { get { return !done; } }
 
         public void LoadImageIntoTexture(Texture2D texture)
