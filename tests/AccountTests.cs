@@ -164,6 +164,10 @@ public class AccountTests : GameTest
         Assert.False(PlayFabManager.IsAuthenticated);
         Assert.Equal("", PlayerPrefs.GetString("Login/Username"));
         Assert.Equal("", Me.CurrentLoggedInUser);
+
+        // Sign in again: the device login, then the dialog, as at a first start.
+        Do("click SignInButton", "wait 3");
+        Assert.True(Active("LoginPanel") && Active("SignInPanel"));
     }
 
     [Fact]

@@ -99,14 +99,12 @@ public class MatchTests : MatchTest
     }
 
     [Fact]
-    public void APauseDuringTheJumpBallCountdownKeepsTheBallHeldUntilTheToss()
+    public void APauseWhileTheJumpBallIsInTheAirIsReleasedByContinue()
     {
         ToMatch(1);
-        Do("key Escape", "click ContinueFromPauseButton", "wait 0.1");
-        Assert.True(GL.State == GameState.PRE_JUMP_BALL && GL.IsPhysicsPaused);
-        Assert.Equal(Vector2.zero, GL.Ball.Velocity);
-        Tip();
-        Assert.False(GL.IsPhysicsPaused);
+        for (int i = 0; i < 200 && GL.State != GameState.JUMP_BALL_IN_AIR; i++) Do("wait 0.05");
+        Do("key Escape", "click ContinueFromPauseButton", "wait 0.05");
+        Assert.True(!GL.IsPhysicsPaused && !GL.Ball.GetComponent<Rigidbody2D>().isKinematic && GL.Ball.Velocity.y > 0);
     }
 
     [Fact]
@@ -295,6 +293,9 @@ public class MatchTests : MatchTest
         for (int i = 0; i < 40 && !card.IsUsed; i++) Do("wait 0.5");
         Assert.True(card.IsUsed && TextOf("UsedText") == "USED" && !Active("HOT_SHOT(Clone)"));
         Assert.False(GL.Ball.FlamesTrail.activeSelf);
+
+        Restart();
+        Assert.DoesNotContain(GlobalPlayerInfo.Instance.MyCards, c => c.Effect == BurnCardEffect.HOT_SHOT);
     }
 
     [Fact]

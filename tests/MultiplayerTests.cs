@@ -143,6 +143,19 @@ public class MultiplayerTests : GameTest
     }
 
     [Fact]
+    public void AfterA2PGameTwoEqualCardsFillTwoSlotsAndTheStartButtonPlaysOneLocalPlayer()
+    {
+        ToLobby("click QuickGame2PButton", "wait 1.5", "click BackButton", "wait 2", "peer join Bob");
+        GlobalPlayerInfo.Instance.MyCards = new[] { new BurnCard(BurnCardEffect.HOT_SHOT, 6), new BurnCard(BurnCardEffect.HOT_SHOT, 6) }.ToList();
+        Do("click Player1Card0", "click CardScrollable(Clone)#2", "click Player1Card1", "click CardScrollable(Clone)#2");
+        Assert.Equal(new[] { 0, 1, -1 }, GlobalPlayerInfo.Instance.CurrentCards);
+
+        Do("click StartGameButton", "wait 6", "peer rpc PhotonManager OnOpponentCourtReady", "wait 1");
+        Assert.Equal("5BBall", EngineLoop.CurrentScene);
+        Assert.Single(Object.FindObjectsOfType<PlayerInput>());
+    }
+
+    [Fact]
     public void BackInTheLobbyAgainItAnnouncesOnceAndShowsTheOtherLeaving()
     {
         ToLobby();

@@ -50,4 +50,30 @@ public class PowerTests : MatchTest
         Assert.Equal(before, Players());
         Assert.Empty(GlobalPlayerInfo.Instance.MyCards);
     }
+
+    [Fact]
+    public void SuperSpeedsBoltsRestrikeToBothFeetUntilTheyAreHidden()
+    {
+        GlobalPlayerInfo.Instance.MyCards = new[] { new BurnCard(BurnCardEffect.SUPER_SPEED, 4) }.ToList();
+        GlobalPlayerInfo.Instance.CurrentCards = new[] { 0, -1, -1 };
+        StartMatch();
+        Tip();
+        Basket(240);
+        Tip();
+        Basket(240);
+        Do("click Player1Card1", "wait 2.9");
+        var power = Find("SUPER_SPEED(Clone)").GetComponent<SuperSpeedSpecialPower>();
+        foreach (string step in new[] { "wait 0.1", "move Player1_* 100 -24" })
+        {
+            Do(step, "wait 1.05");
+            foreach (var (bolt, foot) in new[] { (power.leftLightning, "Left Foot"), (power.rightLightning, "Right Foot") })
+            {
+                Vector3[] v = bolt.GetComponent<MeshFilter>().sharedMesh.vertices;
+                Vector3 end = bolt.transform.TransformPoint(v[v.Length - 3]);
+                Assert.True((end - GL.Player1.BoneAnimations.GetBoneTransform(foot).position).magnitude < 1e-3f, foot + " " + end);
+            }
+        }
+        Do("wait 1");
+        Assert.False(Active("LeftLightning") || Active("RightLightning"));
+    }
 }

@@ -103,10 +103,11 @@ public class TournamentTests : GameTest
         string winner = Tourney.QuarterGame1.Winner();
         Assert.Equal(winner, Tourney.SemiGame1.PlayerHome);
         Assert.False(Get<TourneyChar>("SemiGame1Home").IsUnknown);
-        // With this seed Q2's first draw is 15-15: a simmed game must still have a winner.
-        Do("wait 2.8");
+        // With this seed Q2's first draw is 15-15: the tie moves nobody on and the game is simmed again.
+        Do("wait 3");
         Assert.Equal(1, Decided);
-        Do("wait 0.2");
+        Assert.Equal("", Tourney.SemiGame1.PlayerAway);
+        Do("wait 5.5");
         Assert.Equal(2, Decided);
 
         Restart();

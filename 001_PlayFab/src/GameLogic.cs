@@ -562,7 +562,7 @@ public class GameLogic : MonoBehaviour
                     }
 
                     // The forced pause holds players and ball still during the countdown. It
-                    // raises the physics pause count, which the ball coming down releases.
+                    // raises the physics pause count, which UnPausePhysics later resets to zero.
                     Instance.PausePhysics("SetState PRE_JUMP", true);
 
                     // Random 2–5 s wait before the toss. The whistle sounds one second before it
@@ -818,8 +818,8 @@ public class GameLogic : MonoBehaviour
 
     public void PausePhysics(string desc, bool forceCurState)
     {
-        // Every pausable object is paused on each call, not just the first. Pauses nest: only
-        // the last unpause releases them.
+        // Every pausable object is paused on each call, not just the first. Unpause clears the
+        // count outright rather than nesting.
         physicsPauseCount++;
 
         foreach (Pausable2DObject po in PausableObjects)
@@ -838,7 +838,7 @@ public class GameLogic : MonoBehaviour
 
     public void UnPausePhysics(string desc)
     {
-        if (--physicsPauseCount > 0) return;
+        physicsPauseCount--;
 
         foreach (Pausable2DObject po in PausableObjects)
         {
@@ -851,6 +851,7 @@ public class GameLogic : MonoBehaviour
         if (Instance.Player2 != null)
             Instance.Player2.UnpauseAnimations();
 
+        // Any unpause fully clears physics pausing, however many pauses came before.
         physicsPauseCount = 0;
     }
 

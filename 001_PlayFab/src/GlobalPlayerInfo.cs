@@ -124,7 +124,7 @@ public class GlobalPlayerInfo
 
     /// <summary>
     /// Removes this very card (not an equal one) from MyCards. A slot holding it becomes empty and
-    /// slots after it move down one, so every slot keeps pointing at the same card.
+    /// slots after it move down one, so every slot keeps pointing at the same card. The removal is saved.
     /// </summary>
     public void RemoveBurnCard(BurnCard card)
     {
@@ -137,6 +137,7 @@ public class GlobalPlayerInfo
             if (CurrentCards[i] == removed) CurrentCards[i] = -1;
             else if (CurrentCards[i] > removed) CurrentCards[i]--;
         }
+        Save();
     }
 
     /// <summary>

@@ -42,6 +42,8 @@ public class MultiplayerScreen : MonoBehaviour
         CardStatsToggle = GetComponent<ToggleGroup>();
         GlobalPlayerInfo.Instance.VsCanChangePlayer = true;
         GlobalPlayerInfo.Instance.VsCanChangeOpponent = false;
+        // One local player, whichever way the lobby reaches the match.
+        GlobalPlayerInfo.Instance.CurPlayerCount = 1;
 
         PlayerPanel1.Init(GlobalPlayerInfo.Instance.CurrentPlayerInfo, true);
         PlayerPanel2.Init(GlobalPlayerInfo.Instance.CurrentOpponentInfo, false);
@@ -126,7 +128,6 @@ public class MultiplayerScreen : MonoBehaviour
         {
             // both players ready start game
             GlobalPlayerInfo.Instance.CurrentGameMode = "Multiplayer";
-            GlobalPlayerInfo.Instance.CurPlayerCount = 1;
             GlobalPlayerInfo.Instance.CurrentMultiplayerOpponent = OpponentName.text;
             Application.LoadLevel("5BBall");
         }
@@ -284,15 +285,16 @@ public class MultiplayerScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// Cards match by effect and required points, so the first of several equal cards is returned;
-    /// -1 if none.
+    /// Cards match by effect and required points, not by reference. Returns the first match not held
+    /// by another slot, or -1 if none.
     /// </summary>
     private int FindCardIndex(List<BurnCard> cards, BurnCard selCard)
     {
         for (int i = 0; i < cards.Count; i++)
         {
             BurnCard bc = cards[i];
-            if (bc.Effect == selCard.Effect && bc.RequiredPoints == selCard.RequiredPoints)
+            if (bc.Effect == selCard.Effect && bc.RequiredPoints == selCard.RequiredPoints
+                && (Array.IndexOf(GlobalPlayerInfo.Instance.CurrentCards, i) < 0 || GlobalPlayerInfo.Instance.CurrentCards[SelectedCardSlot] == i))
             {
                 return i;
             }

@@ -130,6 +130,8 @@ public class PlayFabManager : MonoBehaviour
         if (string.IsNullOrEmpty(GlobalPlayerInfo.Instance.AutoLoginUsername))
         {
             Debug.Log("Auto Logging in with Android Device ID...");
+            // Nothing typed before is taken for this login's name.
+            LoginUsername.text = string.Empty;
 
             var request = new LoginWithAndroidDeviceIDRequest
             {

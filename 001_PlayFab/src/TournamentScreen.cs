@@ -178,11 +178,10 @@ public class TournamentScreen : MonoBehaviour
 
 	void SimGame(TournamentGame game)
 	{
-		// Random.Range with ints excludes the upper bound, so each score is 4 to 19; the away
-		// score skips the home score, so a simmed game always has a winner.
+		// Random.Range with ints excludes the upper bound, so each score is 4 to 19; equal scores
+		// are not prevented here.
 		game.HomeScore = UnityEngine.Random.Range(4, 20);
-		game.AwayScore = UnityEngine.Random.Range(4, 19);
-		if (game.AwayScore >= game.HomeScore) game.AwayScore++;
+		game.AwayScore = UnityEngine.Random.Range(4, 20);
 
 		TourneyChar nextChar = GetGameResultChar(game);
 		if (nextChar != null) {

@@ -248,8 +248,8 @@ public static partial class Scenes
         Power<SuperSpeedSpecialPower>("SUPER_SPEED", p =>
         {
             var bolts = Obj("Lightning", p.transform).transform;
-            p.leftLightning = Bolt("LeftLightning", bolts);
-            p.rightLightning = Bolt("RightLightning", bolts);
+            p.leftLightning = Bolt("LeftLightning", bolts, true);
+            p.rightLightning = Bolt("RightLightning", bolts, true);
         });
     }
 
@@ -271,11 +271,20 @@ public static partial class Scenes
         c.gameObject.AddComponent<SmoothMoves.AnimationBoneCollider>().BoneColliderTag = tag;
     }
 
-    static Lightning.LightningObject Bolt(string name, Transform parent)
+    // A bolt held inactive until shown, or one held active that re-strikes to its target: its rendering type is
+    // a serialized internal field, set before it wakes as Unity's loader sets it.
+    static Lightning.LightningObject Bolt(string name, Transform parent, bool followTarget = false)
     {
         var go = Obj(name, parent);
         go.SetActive(false);
-        return go.AddComponent<Lightning.LightningObject>();
+        var bolt = go.AddComponent<Lightning.LightningObject>();
+        if (followTarget)
+        {
+            typeof(Lightning.LightningObject).GetField("lightningRenderingType", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(bolt, Lightning.LightningObject.LightningRenderingType.ContinuousRestrikeAndFollow);
+            go.SetActive(true);
+        }
+        return bolt;
     }
 
     // The ball prefab: a root with the PhotonView, and the child "basketball" that GameLogic finds by name.
