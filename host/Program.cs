@@ -172,15 +172,15 @@ public static class Commands
         }
         else
         {
-            a.SendMessage("OnCollisionEnter2D", new Collision2D(cb, ca, Vector2.zero));
-            b.SendMessage("OnCollisionEnter2D", new Collision2D(ca, cb, Vector2.zero));
+            a.SendMessage("OnCollisionEnter2D", new Collision2D(cb, ca));
+            b.SendMessage("OnCollisionEnter2D", new Collision2D(ca, cb));
         }
         EngineLoop.Step(Frame);
         if (!trigger)
         {
             // A collision is a bounce: the contact ends a frame later.
-            a.SendMessage("OnCollisionExit2D", new Collision2D(cb, ca, Vector2.zero));
-            b.SendMessage("OnCollisionExit2D", new Collision2D(ca, cb, Vector2.zero));
+            a.SendMessage("OnCollisionExit2D", new Collision2D(cb, ca));
+            b.SendMessage("OnCollisionExit2D", new Collision2D(ca, cb));
         }
     }
 

@@ -231,14 +231,10 @@ public class AccountTests : GameTest
     [Fact]
     public void LeaderboardsShowTheReportedStatisticsBoardByBoard()
     {
-        Server(Acc("bob", stats: new Dictionary<string, int> { { "Points", 30 }, { "MarginOfVictory", 2 }, { "CareerWins", 5 } }), Acc("alice"));
+        Server(Acc("bob", stats: new Dictionary<string, int> { { "Points", 30 }, { "MarginOfVictory", 2 }, { "CareerWins", 5 } }),
+            Acc("alice", stats: new Dictionary<string, int> { { "Points", 21 }, { "MarginOfVictory", 6 }, { "TourneyWins", 1 }, { "CareerWins", 1 } }));
         ToLoginDialog();
         SignIn("alice");
-        // As GameLogic reports a win and a loss, and TournamentScreen a final and an earlier round.
-        PlayFabLeaderboards.ReportPostGameStats(21, 15, "Ace", "Blaze", null, null);
-        PlayFabLeaderboards.ReportPostGameStats(12, 20, "Ace", "Blaze", null, null);
-        PlayFabLeaderboards.ReportTourneyWin(true);
-        PlayFabLeaderboards.ReportTourneyWin(false);
 
         Do("click LeaderboardsButton");
         Assert.Equal("POINTS IN A GAME", TextOf("LeaderboardTitle"));

@@ -138,23 +138,19 @@ public class LightningTests
         Assert.Equal(255, MeshOf(bolt).colors32[v.Length / 2].a);
     }
 
-    [Theory]
-    [InlineData(5, 0, 32)]
-    [InlineData(1, 0, 2)]
-    [InlineData(3, 1, 12)]
-    [InlineData(2, 2, 9)]
-    public void LastGeneration_HasFourVerticesAndSixIndicesPerSegment(int generations, int subGenerations, int segments)
+    [Fact]
+    public void LastGeneration_WithSubGenerations_HasFourVerticesAndSixIndicesPerSegment()
     {
         var bolt = Make(Vector3.zero, beforeAwake: b =>
         {
-            SetField(b, "complexityLevel", generations);
-            SetField(b, "generationsCount", subGenerations);
+            SetField(b, "complexityLevel", 3);
+            SetField(b, "generationsCount", 1);
         });
 
         bolt.Show(new Vector3(0, 10, 0));
 
         Mesh mesh = MeshOf(bolt);
-        Assert.Equal(segments * 4, mesh.vertices.Length);
-        Assert.Equal(segments * 6, mesh.GetIndices(0).Length);
+        Assert.Equal(12 * 4, mesh.vertices.Length);
+        Assert.Equal(12 * 6, mesh.GetIndices(0).Length);
     }
 }

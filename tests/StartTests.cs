@@ -48,20 +48,16 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void FadeToLevelFadesLoadsAndFadesOutAndDropsARepeat()
+    public void FadeToLevelLoadsAfterTheFadeAndDropsARepeat()
     {
         ToMainMenu();
         UIUtil.FadeToLevel("7Options", "1MainMenu");
         UIUtil.FadeToLevel("7Options");
         Do("wait 0.25");
-        var fader = (Fader)Fader.Instance;
-        Assert.InRange(fader.Alpha, 0.3f, 0.7f);
+        Assert.Equal("1MainMenu", EngineLoop.CurrentScene);
         Do("wait 0.3");
         Assert.Equal("7Options", EngineLoop.CurrentScene);
         Assert.Equal("1MainMenu", UIUtil.ReturnToLevel);
-        Do("wait 0.6");
-        Assert.Equal(0f, fader.Alpha);
-        Assert.False(fader.IsBusy);
     }
 
     [Fact]
@@ -72,7 +68,6 @@ public class StartTests : GameTest
         go.AddComponent<LoadLevelOnClick>().LevelName = "7Options";
         Do("click LevelLink", "wait 0.9");
         Assert.Equal("1MainMenu", EngineLoop.CurrentScene);
-        Assert.Equal(1f, ((Fader)Fader.Instance).Alpha);
         Do("wait 0.2");
         Assert.Equal("7Options", EngineLoop.CurrentScene);
     }

@@ -2,7 +2,6 @@
 // the head marker, and BurnCardEffects/<EFFECT> for each power with its visuals. The floor delivers the
 // players' ground contacts, as the physics engine would, from where their feet are.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Thinksquirrel.Utilities;
@@ -201,15 +200,6 @@ public static partial class Scenes
 
     static void RegisterMatchPrefabs()
     {
-        // The players' face art, Resources/<player>/<part>: head, eyes, eyeballs and a head for each
-        // expression, each named after its part.
-        foreach (string player in System.IO.Directory.GetDirectories(EngineLoop.ResourcesFolder))
-        {
-            foreach (string part in new[] { "Head", "Eyes", "Eyeballs" }.Concat(System.Enum.GetNames(typeof(FacialExpressions)).Select(e => "Head" + e)))
-            {
-                EngineLoop.RegisterResource(System.IO.Path.GetFileName(player) + "/" + part, new Texture2D(4, 4) { name = part });
-            }
-        }
         EngineLoop.RegisterPrefab("Ball", BallPrefab);
         EngineLoop.RegisterPrefab("Player", PlayerPrefab);
         EngineLoop.RegisterPrefab("Accessory", () =>

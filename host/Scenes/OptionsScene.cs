@@ -1,4 +1,5 @@
 // Host scene builder: the options screen.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,6 +8,7 @@ public static partial class Scenes
     static void OptionsScene()
     {
         MainCamera();
+        Obj<Lean.LeanLocalization>("LeanLocalization").Languages = new List<string> { "English", "Spanish", "French", "German" };
         var om = Obj<OptionsMenu>("OptionsMenu");
         om.Language = Txt("Language", null);
         om.MusicSlider = Ui<Slider>("MusicSlider", null);

@@ -1,4 +1,4 @@
-// Stand-in for Lean Localization's LeanLocalization (plugin stand-in, not the vendor's code): keeps the language list and the current language.
+// Stand-in for Lean Localization's LeanLocalization (plugin stand-in, not the vendor's code): keeps the language list its scene gives it and the current language.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,12 +8,21 @@ namespace Lean
     {
         static LeanLocalization instance;
 
-        public List<string> Languages = new List<string> { "English", "Spanish", "French", "German" };
-        public string CurrentLanguage = "English";
+        public List<string> Languages = new List<string>();
+        public string CurrentLanguage;
 
         public static LeanLocalization Instance
         {
             get { return GetInstance(); }
+        }
+
+        // The scene's component is the instance while it lives.
+        void Awake()
+        {
+            if (instance == null)
+            {
+                instance = this;
+            }
         }
 
         public static LeanLocalization GetInstance()

@@ -48,7 +48,6 @@ public static class PhotonNetwork
         local.ID = 1;
         Master = local;
         inRoom = true;
-        Broadcast("OnCreatedRoom");
         Broadcast("OnJoinedRoom");
         return true;
     }

@@ -45,11 +45,7 @@ public static class PhotonPeer
         }
         bool inRoom = PhotonNetwork.inRoom;
         PhotonNetwork.Other = new PhotonPlayer(false, inRoom ? PhotonNetwork.player.ID + 1 : 1, name);
-        if (inRoom)
-        {
-            PhotonNetwork.Broadcast("OnPhotonPlayerConnected", PhotonNetwork.Other);
-        }
-        else
+        if (!inRoom)
         {
             PhotonNetwork.Master = PhotonNetwork.Other;
             PhotonNetwork.OtherRoomOpen = true;

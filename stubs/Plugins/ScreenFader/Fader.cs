@@ -1,5 +1,5 @@
 // Stand-in for the Screen Fader plugin (plugin stand-in, not the vendor's code). Fader.Instance is a driver kept across
-// scene loads that runs the queued steps in order over time: FadeIn (alpha to 1), LoadLevel, FadeOut (alpha to 0).
+// scene loads that runs the queued steps in order over time: FadeIn and FadeOut take their time (nothing is drawn), LoadLevel.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,21 +14,14 @@ public class Fader : MonoBehaviour, IFader
 {
     class Step
     {
-        public float Target, Time;
+        public float Time;
         public string Level;
     }
 
     static Fader instance;
     readonly Queue<Step> steps = new Queue<Step>();
     Step current;
-    float from, elapsed;
-
-    public float Alpha { get; private set; }
-
-    public bool IsBusy
-    {
-        get { return current != null || steps.Count > 0; }
-    }
+    float elapsed;
 
     public static IFader Instance
     {
@@ -46,13 +39,13 @@ public class Fader : MonoBehaviour, IFader
 
     public IFader FadeIn(float time = 1)
     {
-        steps.Enqueue(new Step { Target = 1, Time = time });
+        steps.Enqueue(new Step { Time = time });
         return this;
     }
 
     public IFader FadeOut(float time = 1)
     {
-        steps.Enqueue(new Step { Target = 0, Time = time });
+        steps.Enqueue(new Step { Time = time });
         return this;
     }
 
@@ -71,7 +64,6 @@ public class Fader : MonoBehaviour, IFader
                 return;
             }
             current = steps.Dequeue();
-            from = Alpha;
             elapsed = 0;
             if (current.Level != null)
             {
@@ -82,9 +74,7 @@ public class Fader : MonoBehaviour, IFader
             }
         }
         elapsed += Time.deltaTime;
-        float k = current.Time > 0 ? Mathf.Clamp01(elapsed / current.Time) : 1f;
-        Alpha = k >= 1f ? current.Target : from + (current.Target - from) * k;
-        if (k >= 1f)
+        if (elapsed >= current.Time)
         {
             current = null;
         }

@@ -70,7 +70,6 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
         public static void RegisterPrefab(string path, Func<GameObject> build) => prefabBuilders[path] = build;
-        public static void RegisterResource(string path, Object asset) => resources[path] = asset;
 
         public static GameObject Prefab(string path)
         {

@@ -59,16 +59,14 @@ namespace UnityEngine
     public class Collision2D
     {
         // collider is the other object's collider, otherCollider this object's own, as Unity defines them.
-        public Collision2D(Collider2D collider, Collider2D otherCollider, Vector2 relativeVelocity)
+        public Collision2D(Collider2D collider, Collider2D otherCollider)
         {
             this.collider = collider;
             this.otherCollider = otherCollider;
-            this.relativeVelocity = relativeVelocity;
         }
 
         public Collider2D collider { get; }
         public Collider2D otherCollider { get; }
-        public Vector2 relativeVelocity { get; }
     }
 
     public sealed class PhysicsMaterial2D : Object
@@ -112,9 +110,8 @@ namespace UnityEngine
 
     public struct ClothSphereColliderPair
     {
-        public ClothSphereColliderPair(SphereCollider a) { first = a; second = null; }
+        public ClothSphereColliderPair(SphereCollider a) { first = a; }
 
         public SphereCollider first { get; set; }
-        public SphereCollider second { get; set; }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         }
 
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
         public Vector2 anchoredPosition
@@ -40,14 +39,12 @@ namespace UnityEngine
             if (edge == Edge.Left || edge == Edge.Right)
             {
                 anchorMin = new Vector2(anchor, anchorMin.y);
-                anchorMax = new Vector2(anchor, anchorMax.y);
                 sizeDelta = new Vector2(size, sizeDelta.y);
                 anchoredPosition = new Vector2(pos, anchoredPosition.y);
             }
             else
             {
                 anchorMin = new Vector2(anchorMin.x, anchor);
-                anchorMax = new Vector2(anchorMax.x, anchor);
                 sizeDelta = new Vector2(sizeDelta.x, size);
                 anchoredPosition = new Vector2(anchoredPosition.x, pos);
             }
