@@ -153,4 +153,57 @@ public class LightningTests
         Assert.Equal(12 * 4, mesh.vertices.Length);
         Assert.Equal(12 * 6, mesh.GetIndices(0).Length);
     }
+
+    [Fact]
+    public void ShowToAChildTarget_TurnsTheBoltAlone_EveryOtherChildStaysWhereItWas()
+    {
+        var bolt = Make(Vector3.zero);
+        bolt.OrientUpToCamera = true;
+        var children = new List<Transform>();
+        for (int i = 0; i < 3; i++)
+        {
+            var child = new GameObject("Child" + i).transform;
+            child.parent = bolt.transform;
+            child.position = new Vector3(i + 1, 0, 0);
+            children.Add(child);
+        }
+        var target = children[2];
+        target.position = new Vector3(0, 4, 0);
+
+        bolt.Show(target);
+
+        Near(Vector3.up, bolt.transform.forward);
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.True(children[i].parent == bolt.transform);
+        }
+        Near(new Vector3(1, 0, 0), children[0].position);
+        Near(new Vector3(2, 0, 0), children[1].position);
+        Near(new Vector3(0, 4, 0), target.position);
+    }
+
+    [Theory]
+    [InlineData("LightningStrike", new object[] { 3, 4, 0.2f, 0.7f })]
+    [InlineData("LightningStrikeNoChildren", new object[] { 3, 0.2f })]
+    public void OlderStrikes_WithAnUpVector_JitterSidewaysFromTheirOwnEndpoints(string strikeType, object[] settings)
+    {
+        Type type = typeof(LightningObject).Assembly.GetType("Lightning.Strike." + strikeType);
+        object strike = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.NonPublic, null, settings, null);
+        MethodInfo create = Array.Find(type.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic), m => m.Name == "Create" && m.GetParameters().Length == 5);
+        var segments = (Array)type.BaseType.GetField("segments", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(strike);
+        FieldInfo end = segments.GetValue(0).GetType().GetField("end", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        // A fresh strike along y with z as up jitters along x; later one along x jitters along y.
+        foreach (var (to, sideways) in new[] { (new Vector3(0, 10, 0), 0), (new Vector3(10, 0, 0), 1) })
+        {
+            create.Invoke(strike, new object[] { Vector3.zero, to, new Vector3(0, 0, 1), -1f, -1f });
+            float most = 0;
+            foreach (object segment in segments)
+            {
+                Vector3 e = (Vector3)end.GetValue(segment);
+                most = Math.Max(most, Math.Abs(sideways == 0 ? e.x : e.y));
+            }
+            Assert.True(most > 0.1f, $"{strikeType} to {to}: sideways jitter {most}");
+        }
+    }
 }

@@ -354,7 +354,8 @@ namespace Lightning
                 lsEndPoint = myTransform.InverseTransformPoint(wsEndPoint);//convert world space position to local space position 
             }
 
-            if (OrientUpToCamera)//if lightning depends on camera rotation...
+            // Without a camera (Init found none) the bolt is drawn as if not oriented.
+            if (OrientUpToCamera && mainCameraTransform != null)//if lightning depends on camera rotation...
             {
                 // The camera position, converted to local space, is used as the up vector, so the
                 // bolt's sideways jitter faces the camera.
@@ -485,9 +486,11 @@ namespace Lightning
                 if (Target.IsChildOf(myTransform))
                 {
                     List<Transform> childs = new List<Transform>();
-                    for (int i = 0; i < myTransform.childCount; i++)
+                    int childCount = myTransform.childCount;
+                    for (int i = 0; i < childCount; i++)
                     {
-                        Transform t = myTransform.GetChild(i);
+                        // Each unparented child leaves the list, so the next one is always first.
+                        Transform t = myTransform.GetChild(0);
                         childs.Add(t);
                         t.parent = null;
                     }

@@ -81,9 +81,8 @@ namespace Lightning.Strike
         internal override void Create(ref Vector3 from, ref Vector3 to, ref Vector3 lookAt, float normalOffsetAmountFactor = -1, float smallBoltsOffsetValue = -1)
         {
             Vector3 right = Vector3.right;
-            // Reads the direction of the previous strike's trunk. On the first call this is the
-            // zero-length preallocated segment.
-            Vector3 direction = segments[0].Direction;
+            // The direction of the strike being created, from its own endpoints.
+            Vector3 direction = (to - from).normalized;
             Vector3 up = lookAt;
             //направление удара * опорный вектор  = вектор, который нужен
             Lightning.Utils.MathUtils.Cross(ref direction, ref up, ref right);
@@ -172,9 +171,8 @@ namespace Lightning.Strike
                         currentSegment.generation, LightningSegment.GetNewSegmentType(currentSegment, true));
                     childIndex++;
 
-                    // Also passes true, so the second half never gets the EndPoint flag.
                     segments[childrenIndex + childIndex].Reset(ref dividerJoint, ref currentSegment.end,
-                        currentSegment.generation, LightningSegment.GetNewSegmentType(currentSegment, true));
+                        currentSegment.generation, LightningSegment.GetNewSegmentType(currentSegment, false));
                     childIndex++;
 
 

@@ -60,7 +60,7 @@ namespace Lightning.Strike
         internal override void Create(ref Vector3 from, ref Vector3 to, ref Vector3 lookAt, float normalOffsetAmountFactor = -1, float smallBoltsOffsetValue = -1)
         {
             Vector3 right = Vector3.right;
-            Vector3 direction = segments[0].Direction;
+            Vector3 direction = (to - from).normalized;
             Vector3 up = lookAt;
             Lightning.Utils.MathUtils.Cross(ref direction, ref up, ref right);
 
