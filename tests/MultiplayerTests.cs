@@ -117,6 +117,22 @@ public class MultiplayerTests : GameTest
         Assert.Equal("Game created, waiting for an opponent...", Status);
     }
 
+    static string Face(Player p) => p.GetComponent<PlayerDefinition>().Look.Head.Sprite.sprite?.texture.name;
+
+    // Both players start before they are named; named, they wear their own heads, which react to a basket.
+    [Fact]
+    public void BothPlayersFacesReactToABasket()
+    {
+        ToLobby();
+        Do("peer join Bob");
+        MeetAndStart();
+        Do("peer rpc PhotonManager OnOpponentCourtReady", "wait 1", "peer spawn Player 60 -24", "wait 1");
+        var gl = GameLogic.Instance;
+        for (int i = 0; i < 200 && gl.State != GameState.JUMP_BALL_IN_AIR; i++) Do("wait 0.05");
+        Do("velocity basketball 0 -100", "wait 0.05", "move basketball 240 80", "wait 0.05", "move basketball 240 20", "wait 0.05");
+        Assert.Equal(("HeadBigSmile", "HeadUnhappy"), (Face(gl.Players[0]), Face(gl.Players[1])));
+    }
+
     [Fact]
     public void AfterA2PGameTheJoiningSideBuildsOnlyItsPlayerWaitsForTheMastersBallAndQuitsToTheLobby()
     {

@@ -71,7 +71,7 @@ public class CardDeck : MonoBehaviour
         {
             // The loader picked depends on the highlight flag, and the two cached entries use
             // different loaders.
-            uniqueSprites.Add(key, (isHighlighted ? BurnCard.GetCardSprite(effect, false) : BurnCard.GetHighlightSprite(effect)));
+            uniqueSprites.Add(key, (isHighlighted ? BurnCard.GetHighlightSprite(effect) : BurnCard.GetCardSprite(effect, false)));
         }
 
         return uniqueSprites[key];
@@ -84,7 +84,7 @@ public class CardDeck : MonoBehaviour
         Vector3 unit = (MaxPosition - MinPosition) / (BurnCards.Length + 1);
         for (int i = 0; i < this.SelectedIndex; i++)
         {
-            Vector3 pos = this.transform.position - unit * i;
+            Vector3 pos = this.transform.position - unit * (SelectedIndex - i);
             BurnCardSprites[i].transform.position = pos;
         }
 

@@ -26,6 +26,8 @@ public class CardPickup : MonoBehaviour
     public void Hide()
     { 
         this.GetComponent<Animator>().Play("SpinCardPopAway");
+        this.CancelInvoke("EmitHighlight");
+        this.CancelInvoke("StartGlow");
         this.Glow.SetActive(false);
         // Gives the pop-away animation 2 s before the object is disabled. Disabling earlier would
         // cut it off.

@@ -33,8 +33,8 @@ public class PlayerDefinition : MonoBehaviour
 
 	private PlayerLook LastLook = new PlayerLook();
 	/// <summary>
-	/// One head sprite per expression, loaded once; later rebuilds keep the cached entries even if
-	/// the look changes.
+	/// One head sprite per expression, loaded once; later rebuilds keep the cached entries until
+	/// another look is loaded.
 	/// </summary>
 	private Dictionary<FacialExpressions, Sprite> Heads = new Dictionary<FacialExpressions, Sprite>();
 
@@ -116,7 +116,7 @@ public class PlayerDefinition : MonoBehaviour
 		{
 			LookTarget = GameLogic.Instance.Ball.transform;
 		}
-		if (LookTarget != null && Look.Eyeballs.Sprite != null)
+		if ((LookTarget != null || LookTargetOverride != null) && Look.Eyeballs.Sprite != null)
 		{
 			var target = LookTargetOverride != null ? LookTargetOverride : LookTarget;
 			// Measured from the eyeball's own position, not the eye centre, so the direction
@@ -175,7 +175,7 @@ public class PlayerDefinition : MonoBehaviour
 		}
 		foreach (FacialExpressions exp in Enum.GetValues(typeof(FacialExpressions)))
 		{
-			if (!Heads.ContainsKey(exp))
+			if (Look.Head != null && !Heads.ContainsKey(exp))
 			{
 				// Resource names are "Head" plus the enum name, e.g. "HeadHappy", under the
 				// player's folder and with the base head's pivot.
@@ -186,7 +186,7 @@ public class PlayerDefinition : MonoBehaviour
 
 	private bool bSwapped = false;
 	/// <summary>
-	/// Runs only once per component instance; a failed swap still sets the flag and is not retried.
+	/// Runs once until another look is loaded; a failed swap still sets the flag and is not retried.
 	/// </summary>
 	private void SwapInMaterial()
 	{
@@ -198,12 +198,13 @@ public class PlayerDefinition : MonoBehaviour
 			{
 				try
 				{
-					// Exceptions here are ignored, so a bad material leaves the original atlas in
+					// Exceptions here are logged, and a bad material leaves the original atlas in
 					// place.
 					MyBoneAnimation.SwapMaterial(MyBoneAnimation.mMaterials[0], material);
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					Debug.LogException(ex);
 				}
 			}
 			bSwapped = true;
@@ -370,6 +371,10 @@ public class PlayerDefinition : MonoBehaviour
 		if (look != null)
 		{
 			this.Look = look;
+			// The heads and the atlas of the player loaded before are dropped, so the rebuild loads
+			// this player's.
+			Heads.Clear();
+			bSwapped = false;
 			Refresh();
 		}
 	}

@@ -50,7 +50,7 @@ public class PlayerFace : MonoBehaviour
 		GameEvents.Instance.AddListener<PeriodFullyOverEvent>(GameEvents_OnPeriodOver);
 	}
 
-	private void Destroy()
+	private void OnDestroy()
 	{
 		GameEvents.Instance.RemoveListener<BasketMadeEvent>(GameEvents_OnBasketMade);
 		GameEvents.Instance.RemoveListener<PeriodFullyOverEvent>(GameEvents_OnPeriodOver);

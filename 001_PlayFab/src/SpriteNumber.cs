@@ -28,7 +28,7 @@ public class SpriteNumber : MonoBehaviour {
                 _value = value;
 
                 int ones = _value % 10;
-                int tens = (_value - ones) / 10;
+                int tens = (_value - ones) / 10 % 10;
 
                 if (tens > 0 || ForceTwoDigits)
                 {
