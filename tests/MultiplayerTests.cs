@@ -164,4 +164,21 @@ public class MultiplayerTests : GameTest
         Do("peer join Bob", "peer rpc MultiplayerScreen OnPlayerJoinedNotification Bob player:Blaze", "peer leave");
         Assert.Equal("Game created, waiting for an opponent...\r\nBob joined\r\nBob left", Status);
     }
+
+    [Fact]
+    public void EachSideShowsAndPlaysTheCardsTheOtherPicked()
+    {
+        ToLobby();
+        GlobalPlayerInfo.Instance.MyCards = new[] { new BurnCard(BurnCardEffect.HOT_SHOT, 6) }.ToList();
+        var bobs = new[] { new BurnCard(BurnCardEffect.GROW_BIG, 4), new BurnCard(BurnCardEffect.NONE, 0), new BurnCard(BurnCardEffect.SUPER_SPEED, 8) }.ToList();
+        Do("peer join Bob", "peer rpc MultiplayerScreen OnPlayerJoinedNotification Bob player:Blaze", "click Player1Card0", "click CardScrollable(Clone)#2",
+            "peer rpc MultiplayerScreen OnOpponentCardsChanged " + IOUtil.SerializeToString(bobs), "peer rpc MultiplayerScreen OnOpponentPlayerChanged player:Zip");
+        Assert.Contains("<Effect>HOT_SHOT</Effect>", (string)Last("OnOpponentCardsChanged")[0]);
+        Assert.Equal(new[] { "4", "", "8" }, new[] { 0, 1, 2 }.Select(i => Get<TMPro.TextMeshProUGUI>("Player2Card" + i).text));
+
+        MeetAndStart();
+        Do("peer rpc PhotonManager OnOpponentCourtReady", "wait 1", "peer spawn Player 60 -24", "wait 1");
+        var panel = GameLogic.Instance.Player2BurnCards;
+        Assert.Equal(new[] { BurnCardEffect.GROW_BIG, BurnCardEffect.SUPER_SPEED }, new[] { panel.Card1, panel.Card2 }.Select(c => c.CardInfo.Effect));
+    }
 }

@@ -30,6 +30,12 @@ public class MainMenu : MonoBehaviour
         ShowHideSignIn();
     }
 
+    void OnDestroy()
+    {
+        GameEvents.Instance.RemoveListener<PlayerLoggedInEvent>(GameEvents_OnLoggedIn);
+        GameEvents.Instance.RemoveListener<PlayerNotLoggedInEvent>(GameEvents_OnLogout);
+    }
+
     private void ShowHideSignIn()
     {
         // Counts as signed in only when authenticated and with a non-empty session username.

@@ -44,6 +44,8 @@ public class MultiplayerScreen : MonoBehaviour
         GlobalPlayerInfo.Instance.VsCanChangeOpponent = false;
         // One local player, whichever way the lobby reaches the match.
         GlobalPlayerInfo.Instance.CurPlayerCount = 1;
+        // Empty until the opponent sends its own cards.
+        GlobalPlayerInfo.Instance.OpponentCards = new List<BurnCard> { new BurnCard(BurnCardEffect.NONE, 0), new BurnCard(BurnCardEffect.NONE, 0), new BurnCard(BurnCardEffect.NONE, 0) };
 
         PlayerPanel1.Init(GlobalPlayerInfo.Instance.CurrentPlayerInfo, true);
         PlayerPanel2.Init(GlobalPlayerInfo.Instance.CurrentOpponentInfo, false);
@@ -165,14 +167,15 @@ public class MultiplayerScreen : MonoBehaviour
         OpponentName.text = username;
         FindingOpponent.SetActive(false);
         LoadPlayer2(pi);
+        // Sends this player's cards to the one who joined.
+        FillCurrentCards();
 
         // send this player info back to other player
         if (PhotonNetwork.isMasterClient)
         {
             PhotonView photonView = PhotonView.Get(this);
-            // Unlike other sends, this passes CurrentLoggedInUser without the "Unknown User"
-            // fallback.
-            photonView.RPC("OnPlayerJoinedNotification", PhotonTargets.Others, GlobalPlayerInfo.Instance.CurrentLoggedInUser, GlobalPlayerInfo.Instance.CurrentPlayerInfo.SerializeToString());
+            string myName = !String.IsNullOrEmpty(GlobalPlayerInfo.Instance.CurrentLoggedInUser) ? GlobalPlayerInfo.Instance.CurrentLoggedInUser : "Unknown User";
+            photonView.RPC("OnPlayerJoinedNotification", PhotonTargets.Others, myName, GlobalPlayerInfo.Instance.CurrentPlayerInfo.SerializeToString());
         }
     }
 
@@ -201,24 +204,27 @@ public class MultiplayerScreen : MonoBehaviour
         var card2 = thirdCardIndex > -1 && thirdCardIndex < GlobalPlayerInfo.Instance.MyCards.Count ? GlobalPlayerInfo.Instance.MyCards[thirdCardIndex] : new BurnCard(BurnCardEffect.NONE, 0);
 
         PlayerPanel1.SetBurnCards(card0, card1, card2);
+
+        // The other side shows and plays these as its opponent's cards.
+        if (PhotonNetwork.inRoom)
+            PhotonView.Get(this).RPC("OnOpponentCardsChanged", PhotonTargets.Others, IOUtil.SerializeToString(new List<BurnCard> { card0, card1, card2 }));
+    }
+
+    [PunRPC]
+    void OnOpponentCardsChanged(string cards)
+    {
+        GlobalPlayerInfo.Instance.OpponentCards = IOUtil.DeserializeFromString<List<BurnCard>>(cards);
+        FillOpponentCards();
     }
 
     /// <summary>
-    /// Opponent cards are drawn at random on every opponent update, not taken from the opponent's
-    /// own picks.
+    /// Shows the cards the opponent sent, its own picks; an empty slot is a NONE card.
     /// </summary>
     private void FillOpponentCards()
     {
-        BurnCard card0 = BurnCard.GetRandomPowerUp(true);
-        BurnCard card1 = BurnCard.GetRandomPowerUp(true);
-        BurnCard card2 = BurnCard.GetRandomPowerUp(true);
+        List<BurnCard> cards = GlobalPlayerInfo.Instance.OpponentCards;
 
-        PlayerPanel2.SetBurnCards(card0, card1, card2);
-
-        GlobalPlayerInfo.Instance.OpponentCards = new List<BurnCard>();
-        GlobalPlayerInfo.Instance.OpponentCards.Add(card0);
-        GlobalPlayerInfo.Instance.OpponentCards.Add(card1);
-        GlobalPlayerInfo.Instance.OpponentCards.Add(card2);
+        PlayerPanel2.SetBurnCards(cards[0], cards[1], cards[2]);
     }
 
     // Update is called once per frame

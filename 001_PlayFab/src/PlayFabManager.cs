@@ -811,6 +811,7 @@ public class PlayFabManager : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
         www.LoadImageIntoTexture(texture);
+        www.Dispose();
 
         Debug.Log("Texture size: " + texture.width.ToString() + " : " + texture.height.ToString());
 

@@ -296,11 +296,13 @@ public class TournamentScreen : MonoBehaviour
 		}
 
 		//DEV KEY :)
+#if UNITY_EDITOR
 		if (Input.GetKeyUp(KeyCode.G))
 		{
 			TournamentInfo tourney = GlobalPlayerInfo.Instance.GetOrCreateTournament(AlwaysNewTourney);
 			CheckWinNewPlayerUnlock(tourney, true);
 		}
+#endif
 	}
 
 	string SceneToLoad;

@@ -37,7 +37,8 @@ public class UnityAds : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each call replaces the options, so only the latest callback is kept.
+	/// Each call replaces the options and a wait still pending, so the ad shows once, to the
+	/// latest callback.
 	/// </summary>
 	public void ShowAd(Action<ShowResult> callback)
 	{
@@ -48,7 +49,8 @@ public class UnityAds : MonoBehaviour
 			{
 				resultCallback = callback
 			};
-			StartCoroutine(ShowAdWhenReady());
+			StopCoroutine("ShowAdWhenReady");
+			StartCoroutine("ShowAdWhenReady");
 		}
 	}
 

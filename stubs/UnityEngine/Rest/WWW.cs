@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -46,6 +46,12 @@ namespace UnityEngine
         public void LoadImageIntoTexture(Texture2D texture)
         {
             if (done && error == null && bytes != null) texture.LoadImage(bytes);
+        }
+
+        // Releases the request; here, the downloaded bytes.
+        public void Dispose()
+        {
+            bytes = null;
         }
     }
 }
