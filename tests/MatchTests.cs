@@ -144,6 +144,9 @@ public class MatchTests : MatchTest
         Assert.True(p1.IsJumping);
         Assert.Equal(p1.Jump.Value, p1.TheRigidBody.velocity.y);
 
+        Do("wait 1", "key LeftArrow");
+        Do($"move Player2_* {p1.transform.position.x - 30} -24", "key DownArrow", "trigger Player1_* PushMidWay");
+        Assert.True(p2.IsStunned && p2.TheRigidBody.velocity.x < 0);
         Do("wait 1", "key RightArrow", "move Player2_* -20 -24", "key DownArrow");
         Assert.True(p1.IsPushing && p1.TheRigidBody.velocity.x == 0);
         Do("trigger Player1_* PushMidWay");
@@ -210,6 +213,11 @@ public class MatchTests : MatchTest
         Assert.True(p2.IsJumping);
         Do("hit basketball HeadCollider#2", "wait 1");
         Assert.Equal(GameState.BALL_IN_PLAY, GL.State);
+        Do("move basketball 100 0", "velocity basketball 0 0", "wait 0.5");
+        head = p2.ThisHeadCollider.transform.position;
+        Do($"move basketball {head.x - 30} {head.y + 60}", "velocity basketball 0 -20", "wait 0.4");
+        Assert.True(p2.IsJumping && p2.TheRigidBody.velocity.x < 0);
+        Do("velocity basketball 0 0", "wait 1");
 
         Do("move Player2_* -100 -24", "move basketball -140 40", "velocity basketball 0 0");
         for (int i = 0; i < 100 && !p2.IsJumping; i++) Do("wait 0.05");
@@ -296,6 +304,20 @@ public class MatchTests : MatchTest
 
         Restart();
         Assert.DoesNotContain(GlobalPlayerInfo.Instance.MyCards, c => c.Effect == BurnCardEffect.HOT_SHOT);
+    }
+
+    [Fact]
+    public void AFullCardIsFilledOnceThoughMoreBasketsFollow()
+    {
+        ToMatch(1);
+        int filled = 0;
+        GameEvents.Instance.AddListener<BurnCardFilledEvent>(e => filled++);
+        for (int i = 0; i < 4; i++)
+        {
+            Tip();
+            Basket(240);
+        }
+        Assert.Equal((6, 1), (GL.Player1BurnCards.Card1.CurrentPoints, filled));
     }
 
     [Fact]

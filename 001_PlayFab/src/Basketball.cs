@@ -97,7 +97,7 @@ public class Basketball : MonoBehaviour {
 
     public BurnCardEffect CurrentEffect {
         get {
-            var newEffect = BurnCardEffect.NONE;
+            var newEffect = _currentEffect;
             if(FlamesTrail.activeSelf) newEffect = BurnCardEffect.HOT_SHOT;
             return newEffect;
         }

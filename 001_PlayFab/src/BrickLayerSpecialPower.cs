@@ -30,7 +30,7 @@ public class BrickLayerSpecialPower : SpecialPower
 		// The opponent's hoop collider gets the brick material for the duration.
 		OpponentBackboard.sharedMaterial = BackboardBrickMat;
 
-		StartCoroutine(GameLogic.Instance.Ball.EnsureBrickNotStuck());
+		GameLogic.Instance.Ball.StartCoroutine("EnsureBrickNotStuck");
 	}
 
 	public override float GetTime()
@@ -46,7 +46,7 @@ public class BrickLayerSpecialPower : SpecialPower
 
 		OpponentBackboard.sharedMaterial = BackboardMat;
 		MakeBall();
-		StopCoroutine("EnsureBrickNotStuck");
+		GameLogic.Instance.Ball.StopCoroutine("EnsureBrickNotStuck");
 	}
 
 	/// <summary>
@@ -80,7 +80,7 @@ public class BrickLayerSpecialPower : SpecialPower
 					{
 						Basketball ball = GameLogic.Instance.Ball;
 						var velocity = ball.GetComponent<Rigidbody2D>().velocity;
-						ball.GetComponent<Rigidbody2D>().velocity = new Vector2(-Mathf.Sign(ball.transform.position.x), 1) * velocity.magnitude;
+						ball.GetComponent<Rigidbody2D>().velocity = new Vector2(-Mathf.Sign(ball.transform.position.x), 1).normalized * velocity.magnitude;
 					}
 					break;
 

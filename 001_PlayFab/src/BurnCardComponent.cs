@@ -68,7 +68,7 @@ public class BurnCardComponent : MonoBehaviour {
         set {
 
             // Only builds points if they're not activated.
-            if (!IsUsed && !IsActivated && this._currentPoints != value)
+            if (!IsUsed && !IsActivated && this._currentPoints != Mathf.Clamp(value, 0, CardInfo.RequiredPoints))
             {
                 // Clamped to 0..RequiredPoints, so extra baskets past full do nothing. A
                 // RequiredPoints of zero makes amt a float division by zero (NaN for 0/0), and amt
@@ -85,8 +85,8 @@ public class BurnCardComponent : MonoBehaviour {
                     });
 
                 // Fires on every accepted change that lands at full, so it can repeat only if
-                // points drop and refill. Writes at full are identical and are rejected by the
-                // inequality check above.
+                // points drop and refill. Writes at or past full clamp to the same value and are
+                // rejected by the inequality check above.
                 if (amt >= 1f)
                 {
                     // Activate glow.

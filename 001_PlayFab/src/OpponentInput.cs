@@ -248,17 +248,17 @@ public class OpponentInput : PlayerInput {
                 {
                     jump = true;
                     _jump = true;
-                    // A ball projected to the right steers right with strength |dx|/reach, capped
-                    // at 1. With reach 40 and dx -20 this gives 0.5.
+                    // A ball projected to either side steers that way with strength |dx|/reach,
+                    // capped at 1. With reach 40 and dx -20 this gives 0.5 to the right.
                     if (proximity.x < 0)
                     {
                         _moveRight = true;
                         ThisPlayer.JumpHorzVelocityOverride = Mathf.Clamp01(Mathf.Abs(proximity.x / JumpHorzWhen));
                     }
-                    else if (proximity.x > JumpHorzWhen)
+                    else if (proximity.x > 0)
                     {
                         _moveLeft = true;
-                        ThisPlayer.JumpHorzVelocityOverride = -Mathf.Clamp01(Mathf.Abs(proximity.x / (JumpHorzWhen * 2)));
+                        ThisPlayer.JumpHorzVelocityOverride = -Mathf.Clamp01(Mathf.Abs(proximity.x / JumpHorzWhen));
                     }
                 }
             }

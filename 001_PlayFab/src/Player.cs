@@ -768,6 +768,7 @@ public class Player : MonoBehaviour
 
     private void UnStun()
     {
+        CancelInvoke("UnStun");
         isStunned = false;
         ThisPlayerFace.EndExpressionOverride();
         if (IsUserControlled)
@@ -1065,9 +1066,9 @@ public class Player : MonoBehaviour
     {
         if (this.MyOpponent != null)
         {
-            // The distance is signed and does not depend on facing. The push direction below uses
-            // facing.
-            var dist = this.MyOpponent.transform.position.x - this.transform.position.x;
+            // The distance is signed along the facing, so an opponent in front is ahead whichever
+            // way the player faces. The push direction below uses facing too.
+            var dist = (this.MyOpponent.transform.position.x - this.transform.position.x) * ((this.transform.rotation.y == 0) ? 1 : -1);
 
             if (!this.MyOpponent.IsStunned && dist > this.PushDistMin && dist < this.PushDistMax)
             {

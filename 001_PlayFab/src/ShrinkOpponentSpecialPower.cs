@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class ShrinkOpponentSpecialPower : SpecialPower
 {
-	[HideInInspector]
 	public override BurnCardEffect Effect
 	{
 		get

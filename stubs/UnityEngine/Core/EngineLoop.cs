@@ -159,8 +159,7 @@ namespace UnityEngine
             Send("Update");
             foreach (PendingInvoke inv in invokes.Where(i => i.Due <= Time.time).ToArray())
             {
-                invokes.Remove(inv);
-                if (inv.Target == null) continue;
+                if (!invokes.Remove(inv) || inv.Target == null) continue;
                 if (FindMethod(inv.Target.GetType(), inv.Method, 0) == null) Debug.LogError("Trying to Invoke method: " + inv.Target.GetType().Name + "." + inv.Method + " couldn't be called.");
                 else Call(inv.Target, inv.Method, null, false);
             }

@@ -8,6 +8,8 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) => EngineLoop.invokes.Add(new EngineLoop.PendingInvoke(this, methodName, Time.time + time));
 
+        public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.Target == this && i.Method == methodName);
+
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine, null);
 
         public Coroutine StartCoroutine(string methodName)
