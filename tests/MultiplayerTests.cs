@@ -96,7 +96,7 @@ public class MultiplayerTests : GameTest
         Do("peer spawn Player 60 -24", "wait 1");
         var other = gl.Players[1];
         Assert.False(PhotonView.Get(other).isMine);
-        Assert.Equal(("Player2_AIorRemote_1P", GameLogic.AWAYBASKET, "Blaze", 180), (other.name, other.Basket, other.GetPlayerName(), Mathf.RoundToInt(other.transform.eulerAngles.y)));
+        Assert.Equal(("Player2_AIorRemote_Multiplayer", GameLogic.AWAYBASKET, "Blaze", 180), (other.name, other.Basket, other.GetPlayerName(), Mathf.RoundToInt(other.transform.eulerAngles.y)));
         Assert.Same(me, other.MyOpponent);
         Assert.Same(other, me.MyOpponent);
         Assert.Null(other.GetComponent<OpponentInput>());
@@ -106,7 +106,7 @@ public class MultiplayerTests : GameTest
         Assert.Equal((Vector2)GameObject.Find("HoopRightTarget").transform.position, aim);
 
         // Positions follow the other side's stream; this side streams its own player.
-        Do("peer stream Player2_AIorRemote_1P Bob 40,-24,5", "wait 0.1");
+        Do("peer stream Player2_AIorRemote_Multiplayer Bob 40,-24,5", "wait 0.1");
         Assert.Equal(new Vector3(40f, -24f, 5f), other.transform.position);
         Do("move " + me.name + " -30 -24", "wait 0.2");
         var mine = PhotonPeer.Sent.Last(m => m.Method == "OnPhotonSerializeView" && m.ViewID == PhotonView.Get(me).viewID);

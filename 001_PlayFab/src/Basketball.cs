@@ -182,7 +182,7 @@ public class Basketball : MonoBehaviour {
 
 	private void GameEvents_OnBasketMade(BasketMadeEvent e)
 	{
-		var sound = string.Format("swish{0}", Random.Range(1, 2));
+		var sound = string.Format("swish{0}", Random.Range(1, 3));
 		GameSounds.Instance.Play(sound);
 
         // Only award points and play sounds if it went through the hoop

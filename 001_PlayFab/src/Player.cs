@@ -350,7 +350,7 @@ public class Player : MonoBehaviour
     {
         string goName = string.Format("Player{0}_{1}_{2}", playerID,
                             (isUserControlled) ? "UserCtrl" : "AIorRemote",
-                            (isUserControlled) ? "Multiplayer" : "1P");
+                            (isMultiplayer) ? "Multiplayer" : "1P");
 
         this.gameObject.name = goName;
 
