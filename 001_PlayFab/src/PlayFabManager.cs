@@ -95,7 +95,7 @@ public class PlayFabManager : MonoBehaviour
 
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		if (_instance == this)
         {
